@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// MOSCA
+public class Fly : Enemy {
+}
