@@ -553,6 +553,10 @@ public class StateMainMenu : GameState {
         Application.Quit();
     }
 
+    public void configDevice() {
+        StateManager.Instance.addState(StateConfigDevice.Instance);
+    }
+
 	override public void onGUI () {
 	}
 }

@@ -35,7 +35,7 @@ public class StateConfigDevice : GameState
 	/* initializations */
 	void Awake()
 	{
-		
+		InputManager.AttachDevice( new UnityInputDevice( m_oUDP ) );
 	}
 	
 	public bool getInputDevice()

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TransformData
+{
+	public Vector3 position;
+	public Quaternion rotation;
+	public Vector3 scale;
+}
