@@ -10,7 +10,9 @@ public static class Build
 	{
 		GameObject oObject = new GameObject(_sName);
 		if (_oParent != null) oObject.transform.parent = _oParent;
-		if (_vPosition.HasValue) oObject.transform.localPosition = _vPosition.Value;
+		oObject.transform.localPosition = _vPosition ?? Vector3.zero;
+		oObject.transform.localRotation = Quaternion.identity;
+		oObject.transform.localScale = Vector3.one;
 		if (_sTag != null) oObject.tag = _sTag;
 		if (_sLayer != null) oObject.layer = LayerMask.NameToLayer(_sLayer);
 		return oObject;

@@ -60,9 +60,9 @@ public static class Common
 		Build.add<DataManager>(Build.obj("DataManager", tBase), o => {
 			o.m_sDefaultSaveName = "spychameleon.sav";
 			o.fixedData = new FixedData();
-			for (int i = 0; i < 75; i++) {
-				o.fixedData.m_aoLevelInfos[i].m_fTimeToBeat = 30f + i;
-				o.fixedData.m_aoLevelInfos[i].m_fSpeedRunTime = 20f + i;
+			foreach (LevelInfo oInfo in o.fixedData.m_aoLevelInfos) {
+				oInfo.m_fTimeToBeat = 20f;
+				oInfo.m_fSpeedRunTime = 14f;
 			}
 		});
 		Build.add<GlobalData>(Build.obj("GlobalData", tBase), o => {

@@ -104,12 +104,12 @@ public static class GameHost
 		return !m_bQuit;
 	}
 
-	// KeyCode names, case-insensitive; a lone digit is the digit key above the letters
+	// KeyCode names, case-insensitive; a lone digit is the digit key above the letters, Up/Down/Left/Right the arrows
 	static KeyCode key(string _sName)
 	{
 		KeyCode iKey;
 		if (_sName.Length == 1 && char.IsDigit(_sName[0])) _sName = "Alpha" + _sName;
-		if (!char.IsDigit(_sName[0]) && Enum.TryParse(_sName, true, out iKey) && iKey != KeyCode.None) return iKey;
+		if (!char.IsDigit(_sName[0]) && (Enum.TryParse(_sName, true, out iKey) || Enum.TryParse(_sName + "Arrow", true, out iKey)) && iKey != KeyCode.None) return iKey;
 		s_oOut.WriteLine("unknown key: " + _sName);
 		return KeyCode.None;
 	}
@@ -171,7 +171,7 @@ public static class GameHost
 			string sText = oText.text ?? "";
 			if (s_aoShown.TryGetValue(oText, out sLast) ? sLast != sText : sText.Length > 0) {
 				bool bShared = aoVisible.Count(o => o.name == oText.name) > 1 && oText.transform.parent != null;
-				s_oOut.WriteLine((bShared ? oText.transform.parent.name + "/" : "") + oText.name + ": " + sText.Replace("\n", " | "));
+				s_oOut.WriteLine((bShared ? oText.transform.parent.name + "/" : "") + oText.name + ": " + sText.TrimEnd().Replace("\n", " | "));
 			}
 			aoShown[oText] = sText;
 		}

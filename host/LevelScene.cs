@@ -111,13 +111,13 @@ public static class LevelScene
 		trigger(oCheckpoint, 1f, true, new GameEvent { m_iType = eGameEvent.ActivateCheckpoint, m_oGameObject = oCheckpoint });
 	}
 
-	// picked (and hidden) when the player touches it; the checkpoint rollback gives it back
+	// picked (and hidden) when the player touches its child trigger (a Trigger reactivates its own object); a rollback gives it back
 	static void pickable(string _sName, string _sTag, Vector3 _vPosition)
 	{
 		GameObject oItem = Build.obj(_sName, null, _vPosition, _sTag);
 		renderer(oItem, _sName);
 		Build.add<PickableItem>(oItem, o => o.m_oPrefab = oItem);
-		trigger(oItem, 1f, true,
+		trigger(Build.obj("trigger", oItem.transform, Vector3.zero), 1f, true,
 			new GameEvent { m_iType = eGameEvent.AddItem, m_oGameObject = oItem, m_bBool = true },
 			new GameEvent { m_iType = eGameEvent.ActivateObject, m_oGameObject = oItem, m_bBool = false });
 	}
@@ -306,7 +306,6 @@ public static class LevelScene
 	{
 		GameObject oGUI = Build.obj("gui");
 		Build.add<GUIPutAt2DCamera>(oGUI);
-		oGUI.transform.localScale = new Vector3(100f, 100f, 1f);
 		Transform tGUI = oGUI.transform;
 
 		// HUD and countdown (StatePlay shows them)
@@ -389,6 +388,9 @@ public static class LevelScene
 		for (int i = 0; i < aoCinematics.Length; i++) aoCinematics[i] = Build.add<Animator>(Build.obj(asCinematics[i], oMaster.transform));
 		Transform tOrigin = Build.obj("cinematicOrigin", tGUI, new Vector3(0f, -2.7f, 0f)).transform;
 		Build.add<CinematicManager>(oCinematics, o => { o.m_oCinematicMaster = oMaster; o.m_oCinematicOrigin = tOrigin; o.m_aoCinematics = aoCinematics; });
+
+		// scaled once built (a parent set later keeps the child's world scale)
+		tGUI.localScale = new Vector3(100f, 100f, 1f);
 	}
 
 	static GUIElement director(string _sName, Transform _oParent, Vector3 _vPosition)

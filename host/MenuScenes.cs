@@ -125,8 +125,8 @@ public static class MenuScenes
 		oMenu.m_oFullScreen = option<GUIOptionYesNo>("fullScreen", tOptions, ref fY);
 		oMenu.m_oFSOption = oMenu.m_oFullScreen;
 		oMenu.m_oFStext1 = text("fsText1", oMenu.m_oFullScreen.transform, new Vector3(-3f, 0f, 0f), "FULL SCREEN");
-		oMenu.m_oFStext2 = text("fsText2", oMenu.m_oFullScreen.transform, new Vector3(2f, 0f, 0f), "NO");
-		oMenu.m_oFStext3 = text("fsText3", oMenu.m_oFullScreen.transform, new Vector3(3f, 0f, 0f), "YES");
+		oMenu.m_oFStext2 = text("fsText2", oMenu.m_oFullScreen.transform, new Vector3(2f, 0.3f, 0f), "only at the");
+		oMenu.m_oFStext3 = text("fsText3", oMenu.m_oFullScreen.transform, new Vector3(2f, -0.3f, 0f), "native resolution");
 		oMenu.m_oFSCircle = renderer("fsCircle", oMenu.m_oFullScreen.transform, new Vector3(2.5f, 0f, 0f));
 		GUIOptionList oResolution = option<GUIOptionList>("resolution", tOptions, ref fY);
 		oMenu.m_oResolution = oResolution;
@@ -168,17 +168,17 @@ public static class MenuScenes
 		}
 		Common.onCall(oExitButton, eGUIEventActivator.Green, oMenu, "exitGame");
 
-		// gamepad set-up (StateConfigDevice): one prompt a control, read from an unknown gamepad's buttons and axes
+		// gamepad set-up (StateConfigDevice): one prompt a control, read from the buttons of an unknown gamepad (joystick 1)
 		oConfig.m_oText = text("configText", oConfig.transform, oOptions.transform.position + new Vector3(0f, 0f, -1f));
 		oConfig.m_oUDP = new UnknownDeviceProfile();
 		oConfig.m_aoMappingTexts = new[] {
 			"Press START", "Press the GREEN button", "Press the RED button", "Press the BLUE button", "Press the YELLOW button",
-			"Press LB", "Press RB", "Move the left stick RIGHT", "Move the left stick UP", "Press the left trigger", "Press the right trigger"
+			"Press LB", "Press RB", "Press the d-pad UP", "Press the d-pad DOWN", "Press the d-pad LEFT", "Press the d-pad RIGHT"
 		};
 		oConfig.m_aoMappingTypes = new[] {
 			InputControlType.Start, InputControlType.Action1, InputControlType.Action2, InputControlType.Action3, InputControlType.Action4,
-			InputControlType.LeftBumper, InputControlType.RightBumper, InputControlType.LeftStickX, InputControlType.LeftStickY,
-			InputControlType.LeftTrigger, InputControlType.RightTrigger
+			InputControlType.LeftBumper, InputControlType.RightBumper,
+			InputControlType.DPadUp, InputControlType.DPadDown, InputControlType.DPadLeft, InputControlType.DPadRight
 		};
 	}
 
@@ -251,11 +251,48 @@ public static class MenuScenes
 		return oRenderer;
 	}
 
+	// the credits level (where the chameleon can't be spotted): a walk from the start pad past the credits to the end pad
 	public static void credits()
 	{
 		Common.baseSystems();
 		Common.stateManager();
 		Common.state<StateCredits>("StateCredits", eApplicationState.Credits, true);
+		CameraPlay oCamera = Common.camera<CameraPlay>("CameraPlay", null, new Vector3(0f, 10.4f, -6f));
+		oCamera.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
+		Build.add<CameraInitializer>(oCamera.gameObject);
+		floor("startLevel", 0f, 2f, "startLevel");
+		floor("creditsFloor", 20.5f, 39f, null);
+		floor("endLevel", 41f, 2f, "endLevel");
+		string[] asCredits = { "SPY CHAMELEON", "RGB AGENT", "a game by Unept", "THANKS FOR PLAYING" };
+		for (int i = 0; i < asCredits.Length; i++) {
+			text("credits" + (i + 1), null, new Vector3(6f + i * 9f, 0.1f, 2f), asCredits[i]);
+		}
+
+		GameObject oPlayer = Build.obj("player", null, Vector3.zero, "player", "player");
+		Build.box(oPlayer, new Vector3(0.5f, 1f, 0.5f)).center = new Vector3(0f, 0.5f, 0f);
+		GameObject oMesh = Build.obj("ChameleonMesh", oPlayer.transform, Vector3.zero, null, "player");
+		Build.add<SkinnedMeshRenderer>(oMesh, o => o.sharedMaterials = new[] { Common.material("chameleonBody"), Common.material("chameleonJersey"), Common.material("chameleonGloves") });
+		Build.add<Animator>(oMesh);
+		Build.obj("B_Tongue_AttachFly", oPlayer.transform, new Vector3(0f, 0.5f, 0.3f), null, "player");
+		Transform tHand = Build.obj("hand", oPlayer.transform, new Vector3(0.3f, 0.5f, 0f), null, "player").transform;
+		Build.add<ItemPicker>(oPlayer);
+		Build.add<Player>(oPlayer, o => {
+			o.moveSpeed = 4f;
+			string[] asColours = { "Green", "Blue", "Yellow", "Red", "White" };
+			o.m_aoMaterials = Array.ConvertAll(asColours, c => Common.material("chameleon" + c));
+			o.m_aoJerseyMaterials = Array.ConvertAll(asColours, c => Common.material("jersey" + c));
+			o.m_aoGlovesMaterials = Array.ConvertAll(asColours, c => Common.material("gloves" + c));
+			o.m_oHandTransform = tHand;
+			o.m_oHideToBoxJumpCurve = Common.curve(0f, 1f);
+		});
+	}
+
+	// a floor centred at x _fX, _fLength long along x and 4 wide, its top at y 0
+	static void floor(string _sName, float _fX, float _fLength, string _sTag)
+	{
+		GameObject oFloor = Build.obj(_sName, null, new Vector3(_fX, 0f, 0f), _sTag, "sceneCollisions");
+		Build.box(oFloor, new Vector3(_fLength, 0.2f, 4f)).center = new Vector3(0f, -0.1f, 0f);
+		renderer(_sName + "Graphic", oFloor.transform, Vector3.zero);
 	}
 }
 }

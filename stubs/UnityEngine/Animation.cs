@@ -17,23 +17,20 @@ namespace UnityEngine
 	// time runs with Time.time while enabled; a clip played to its end stops and rewinds (WrapMode.Once)
 	public class AnimationState
 	{
-		float m_fTime, m_fSync, m_fSpeed = 1f;
+		float m_fTime, m_fSync;
 		bool m_bEnabled;
 		public string name { get; private set; }
 		public AnimationClip clip { get; private set; }
 		internal AnimationState(AnimationClip _oClip, string _sName) { clip = _oClip; name = _sName; }
 
-		public float length { get { return clip.length; } }
-		public float speed { get { return m_fSpeed; } set { sync(); m_fSpeed = value; } }
 		public float time { get { sync(); return m_fTime; } set { sync(); m_fTime = value; } }
-		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 		public bool enabled { get { sync(); return m_bEnabled; } set { sync(); m_bEnabled = value; } }
 
 		void sync()
 		{
-			if (m_bEnabled) m_fTime += (Time.time - m_fSync) * m_fSpeed;
+			if (m_bEnabled) m_fTime += Time.time - m_fSync;
 			m_fSync = Time.time;
-			if (m_bEnabled && (m_fTime >= length || m_fTime < 0f)) { m_bEnabled = false; m_fTime = 0f; }
+			if (m_bEnabled && m_fTime >= clip.length) { m_bEnabled = false; m_fTime = 0f; }
 		}
 	}
 

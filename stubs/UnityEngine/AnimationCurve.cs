@@ -16,23 +16,7 @@ namespace UnityEngine
 	{
 		List<Keyframe> m_aoKeys = new List<Keyframe>();
 
-		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float t = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, t, t), new Keyframe(timeEnd, valueEnd, t, t));
-		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
-		public Keyframe[] keys
-		{
-			get { return m_aoKeys.ToArray(); }
-			set { m_aoKeys = new List<Keyframe>(); foreach (Keyframe k in value) AddKey(k); }
-		}
+		public Keyframe[] keys { get { return m_aoKeys.ToArray(); } }
 		public int length { get { return m_aoKeys.Count; } }
 
 		// keys stay sorted by time; a key at a time already taken is refused (-1)

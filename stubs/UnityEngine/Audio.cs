@@ -18,9 +18,8 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public float time { get { return m_bPlaying ? (Time.realtimeSinceStartup - m_fStart) * pitch : 0f; } }
+		public float time { get { return m_bPlaying ? Time.realtimeSinceStartup - m_fStart : 0f; } }
 		public bool isPlaying { get { return m_bPlaying && clip != null && (loop || time < clip.length); } }
 
 		public void Play() { m_bPlaying = true; m_fStart = Time.realtimeSinceStartup; }

@@ -10,6 +10,5 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 		public static void Break() { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
 	}
 }

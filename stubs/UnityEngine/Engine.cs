@@ -14,6 +14,7 @@ public static class Engine
 	internal static List<GameObject> s_aoObjects = new List<GameObject>();
 	internal static List<GameObject> s_aoAssets = new List<GameObject>();
 	internal static List<Component> s_aoComponents = new List<Component>();
+	internal static List<Collider> s_aoColliders = new List<Collider>();
 	internal static List<Component> s_aoPendingAwake = new List<Component>();
 	internal static List<Object> s_aoToDestroy = new List<Object>();
 	internal static bool s_bAssets, s_bBuilding;
@@ -57,6 +58,7 @@ public static class Engine
 		s_aoObjects.Clear();
 		s_aoAssets.Clear();
 		s_aoComponents.Clear();
+		s_aoColliders.Clear();
 		s_aoPendingAwake.Clear();
 		s_aoToDestroy.Clear();
 		s_aoScenes.Clear();
@@ -96,6 +98,7 @@ public static class Engine
 		if (!go.m_bAsset)
 		{
 			s_aoComponents.Add(c);
+			if (c is Collider) s_aoColliders.Add((Collider)c);
 			if (s_bBuilding) s_aoPendingAwake.Add(c);
 		}
 		return c;
@@ -172,6 +175,7 @@ public static class Engine
 	{
 		s_aoObjects.RemoveAll(go => go.m_bDestroyed);
 		s_aoComponents.RemoveAll(c => c.m_bDestroyed);
+		s_aoColliders.RemoveAll(c => c.m_bDestroyed);
 	}
 
 	// as Unity's serializer: null serialized fields of array, List, AnimationCurve or [Serializable] class type start empty/new
@@ -180,7 +184,7 @@ public static class Engine
 		for (Type t = o.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
+				if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
 				Type ft = f.FieldType;
 				if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
@@ -196,7 +200,7 @@ public static class Engine
 
 	static bool isPlainSerializable(Type t)
 	{
-		return t.IsClass && t.IsSerializable && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
+		return t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
 	}
 
 	// Instantiate: deep clone of the hierarchy, fields copied with references into it pointing at the copies, then Awake

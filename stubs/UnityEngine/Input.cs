@@ -10,7 +10,7 @@ namespace UnityEngine
 		static HashSet<string> s_asButtons = new HashSet<string>(), s_asButtonsDown = new HashSet<string>();
 		static bool[] s_abMouse = new bool[3], s_abMouseDown = new bool[3], s_abMouseUp = new bool[3];
 		static Dictionary<string, float> s_dAxes = new Dictionary<string, float>();
-		static Vector3 s_vMouse, s_vMouseDelta;
+		static Vector3 s_vMouse;
 
 		public static bool GetKey(KeyCode key) { return s_aHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_aDown.Contains(key); }
@@ -22,11 +22,9 @@ namespace UnityEngine
 		public static bool GetButtonDown(string buttonName) { return s_asButtonsDown.Contains(buttonName); }
 		public static Touch[] touches { get { return new Touch[0]; } }
 
-		// axes nobody set read 0; "Mouse X"/"Mouse Y" read this frame's mouse movement (pixels x 0.1, Unity's default sensitivity)
+		// no project axes: an axis reads what the host set, else 0
 		public static float GetAxis(string axisName)
 		{
-			if (string.Equals(axisName, "Mouse X", StringComparison.OrdinalIgnoreCase)) return s_vMouseDelta.x * 0.1f;
-			if (string.Equals(axisName, "Mouse Y", StringComparison.OrdinalIgnoreCase)) return s_vMouseDelta.y * 0.1f;
 			float f;
 			s_dAxes.TryGetValue(axisName, out f);
 			return f;
@@ -44,7 +42,7 @@ namespace UnityEngine
 			s_abMouse[button] = down;
 			(down ? s_abMouseDown : s_abMouseUp)[button] = true;
 		}
-		public static void SetMousePosition(Vector3 position) { s_vMouseDelta += position - s_vMouse; s_vMouse = position; }
+		public static void SetMousePosition(Vector3 position) { s_vMouse = position; }
 		public static void SetAxis(string axisName, float value) { s_dAxes[axisName] = value; }
 		public static void SetButton(string buttonName, bool down)
 		{
@@ -59,7 +57,6 @@ namespace UnityEngine
 			s_asButtonsDown.Clear();
 			Array.Clear(s_abMouseDown, 0, 3);
 			Array.Clear(s_abMouseUp, 0, 3);
-			s_vMouseDelta = Vector3.zero;
 		}
 
 		internal static void reset()

@@ -24,8 +24,6 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
 	}
 
 	public static class Screen
@@ -38,8 +36,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1600, height = 900, refreshRate = 60 },
-					new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
+				return new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1600, height = 900 }, new Resolution { width = 1920, height = 1080 } };
 			}
 		}
 
@@ -51,7 +48,6 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		static int s_iLevel = 5;
-		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
 		public static int GetQualityLevel() { return s_iLevel; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { s_iLevel = Mathf.Clamp(index, 0, 5); }
 

@@ -149,7 +149,7 @@ public static class Physics
 		hitInfo = new RaycastHit();
 		bool bFound = false;
 		Vector3 d = direction.normalized;
-		foreach (Collider c in Engine.s_aoComponents.OfType<Collider>().ToList())
+		foreach (Collider c in Engine.s_aoColliders)
 		{
 			RaycastHit h;
 			if (Engine.isLive(c) && !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0 && c.cast(origin, d, radius, maxDistance, out h))
@@ -213,7 +213,7 @@ public static class Physics
 	// OnTriggerEnter/Stay/Exit to both objects of every pair (at least one a trigger) whose bounds overlap
 	internal static void triggers()
 	{
-		List<Collider> aoLive = Engine.s_aoComponents.OfType<Collider>().Where(Engine.isLive).ToList();
+		List<Collider> aoLive = Engine.s_aoColliders.Where(Engine.isLive).ToList();
 		List<Bounds> aoBounds = aoLive.Select(c => c.bounds).ToList();
 		Dictionary<long, Collider[]> aoNow = new Dictionary<long, Collider[]>();
 		List<KeyValuePair<string, Collider[]>> aoEvents = new List<KeyValuePair<string, Collider[]>>();

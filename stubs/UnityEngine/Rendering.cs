@@ -105,8 +105,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		Texture2D() : this(1, 1) { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		Texture2D() { width = 1; height = 1; }
 	}
 
 	public class Font : Object { }
@@ -129,12 +128,10 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public TransparencySortMode transparencySortMode { get; set; }
-		public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
+		public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
 
-		public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } }
-		public float aspect { get { Rect r = pixelRect; return r.width / r.height; } }
+		public float aspect { get { return Screen.width / (float)Screen.height; } }
 
 		// half the view's height at depth z
 		float halfHeight(float z) { return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z; }
@@ -150,16 +147,9 @@ namespace UnityEngine
 			float h = halfHeight(position.z);
 			return transform.TransformPoint(new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z));
 		}
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			Rect r = pixelRect;
-			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
-		}
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			Rect r = pixelRect;
-			return ViewportToWorldPoint(new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z));
+			return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
 		}
 		public Ray ScreenPointToRay(Vector3 position)
 		{

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using SpyChameleonHost;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// The game as a new process would run it, on a data folder of its own that a second start keeps
+public class TestGame : IDisposable
+{
+	public readonly string m_sDataFolder = Path.Combine(Path.GetTempPath(), "spychameleon-test-" + Guid.NewGuid().ToString("N"));
+	readonly StringWriter m_oOut = new StringWriter();
+	int m_iRead;
+
+	public TestGame()
+	{
+		Directory.CreateDirectory(m_sDataFolder);
+		start();
+	}
+
+	// a (second) start on the same data folder
+	public void start()
+	{
+		Environment.SetEnvironmentVariable("SPYCHAMELEON_DATA", m_sDataFolder);
+		GameHost.start(m_oOut);
+	}
+
+	// runs the commands; returns what the game printed since the last call
+	public string run(params string[] _asCommands)
+	{
+		foreach (string sCommand in _asCommands) GameHost.run(sCommand);
+		string sAll = m_oOut.ToString();
+		string sNew = sAll.Substring(m_iRead);
+		m_iRead = sAll.Length;
+		return sNew;
+	}
+
+	public void Dispose()
+	{
+		Directory.Delete(m_sDataFolder, true);
+	}
+}
