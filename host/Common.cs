@@ -62,7 +62,7 @@ public static class Common
 			o.fixedData = new FixedData();
 			foreach (LevelInfo oInfo in o.fixedData.m_aoLevelInfos) {
 				oInfo.m_fTimeToBeat = 20f;
-				oInfo.m_fSpeedRunTime = 14f;
+				oInfo.m_fSpeedRunTime = 13f;
 			}
 		});
 		Build.add<GlobalData>(Build.obj("GlobalData", tBase), o => {
@@ -82,13 +82,11 @@ public static class Common
 			o.m_oTexture = Resources.Load<Texture>("black");
 			o.m_oLoadingTexture = Resources.Load<Texture>("loading");
 			o.m_oFadeInCurve = curve(0f, 1f);
-			o.m_oFadeOutCurve = curve(0f, 1f);
 			o.m_oLoadingMarkCurve = curve(0f, 1f);
 		});
 
 		GameObject oCameras = Build.obj("CameraManager", tBase);
-		Camera oCamera = Build.add<Camera>(Build.obj("Camera", oCameras.transform, new Vector3(0f, 10f, -10f)), o => { o.fieldOfView = 40f; o.nearClipPlane = 0.3f; o.farClipPlane = 1000f; });
-		oCamera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+		Camera oCamera = Build.add<Camera>(Build.obj("Camera", oCameras.transform), o => { o.fieldOfView = 40f; o.nearClipPlane = 0.3f; o.farClipPlane = 1000f; });
 		Camera oCamera2D = Build.add<Camera>(Build.obj("Camera2D", oCameras.transform, new Vector3(0f, -1000f, -10f)), o => { o.orthographic = true; o.orthographicSize = 540f; o.nearClipPlane = 0.3f; o.farClipPlane = 100f; });
 		Build.add<CameraManager>(oCameras, o => { o.m_oCamera = oCamera; o.m_oCamera2D = oCamera2D; });
 

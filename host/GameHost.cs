@@ -160,7 +160,7 @@ public static class GameHost
 				for (GUIElement oElement = oDirector.m_oSelectedElement; oElement != null && asPath.Count < 10; oElement = oElement.m_oSelectedElement) {
 					asPath.Add(oElement.name + (oElement.m_oMaterial != null ? " [" + oElement.m_oMaterial.name + "]" : ""));
 				}
-				s_oOut.WriteLine(oDirector.name + ": " + string.Join(" > ", asPath));
+				if (asPath.Count > 0) s_oOut.WriteLine(oDirector.name + ": " + string.Join(" > ", asPath));
 			}
 		}
 

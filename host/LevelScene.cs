@@ -11,7 +11,7 @@ public static class LevelScene
 	{
 		Common.baseSystems();
 		Common.stateManager();
-		StateShowLevel oShow = Common.state<StateShowLevel>("StateShowLevel", eApplicationState.ShowLevel, true);
+		Common.state<StateShowLevel>("StateShowLevel", eApplicationState.ShowLevel, true);
 		StatePlay oPlay = Common.state<StatePlay>("StatePlay", eApplicationState.Playing);
 		StatePause oPause = Common.state<StatePause>("StatePause", eApplicationState.Paused);
 		StateSpotted oSpotted = Common.state<StateSpotted>("StateSpotted", eApplicationState.Spotted);
@@ -97,15 +97,16 @@ public static class LevelScene
 		return new[] { Common.material(_sName + "Green"), Common.material(_sName + "Blue"), Common.material(_sName + "Yellow"), Common.material(_sName + "Red"), Common.material(_sName + "White") };
 	}
 
-	// ---------------------------------------------------------------- collectibles and checkpoint (on the corridor)
+	// ---------------------------------------------------------------- collectibles and checkpoint, on the corridor
 	static void items()
 	{
 		pickable("fly", "miniCollectible", new Vector3(2.5f, 0f, 0f));
 		pickable("medal", "collectible", new Vector3(4f, 0f, 0f));
 
-		GameObject oCheckpoint = Build.obj("checkpoint", null, new Vector3(5.5f, 0f, 0f), "checkpoint");
+		// after the robot: spotted before it, the level starts again (the fly comes back); after it, play goes on from here
+		GameObject oCheckpoint = Build.obj("checkpoint", null, new Vector3(13f, 0f, 0f), "checkpoint");
 		GameObject oArrow = Build.obj("CheckpointArrow", oCheckpoint.transform, new Vector3(0f, 1f, 0f));
-		Common.animation(oArrow, 1f, "Idle", "Activate");
+		Common.animation(oArrow, 1f, "Idle");
 		Build.add<LookAtTarget>(oArrow);
 		renderer(oArrow, "checkpointArrow");
 		trigger(oCheckpoint, 1f, true, new GameEvent { m_iType = eGameEvent.ActivateCheckpoint, m_oGameObject = oCheckpoint });
@@ -203,6 +204,7 @@ public static class LevelScene
 		GameObject oBox = Build.obj("box", null, new Vector3(28f, 0.5f, 4f));
 		renderer(oBox, "box");
 		Build.add<Animator>(oBox);
+		Build.box(oBox, Vector3.one, true);
 		Build.obj("B_Tongue_AttachFly", oBox.transform, new Vector3(0f, 0.2f, 0.3f));
 
 		// a crate below section 4 (x 28, z -3.5) pushed towards -z along the moving zone (x 27.5..28.5, z -8..-3)

@@ -9,10 +9,10 @@ public static class MenuScenes
 {
 	const float PAGE = 20f;
 
-	static GameCamera page(GUIElement _oPage, string _sCamera)
+	// the GameCamera that frames a menu page
+	static void page(GUIElement _oPage, string _sCamera)
 	{
 		_oPage.m_oCamera = Common.camera<GameCamera>(_sCamera, _oPage.transform, _oPage.transform.position + new Vector3(0f, 0f, -10f));
-		return _oPage.m_oCamera;
 	}
 
 	public static void logo()
@@ -50,9 +50,7 @@ public static class MenuScenes
 			oIcon.m_vSize = new Vector2(0.3f, 0.3f);
 		}
 		oMenu.m_vStarPosition1 = new Vector3(-0.35f, 0.5f, 0f);
-		oMenu.m_vStarPosition2 = new Vector3(-0.175f, 0.55f, 0f);
 		oMenu.m_vStarPosition3 = new Vector3(0f, 0.6f, 0f);
-		oMenu.m_vStarPosition4 = new Vector3(0.175f, 0.55f, 0f);
 		oMenu.m_vStarPosition5 = new Vector3(0.35f, 0.5f, 0f);
 		oMenu.m_oLevelNormal = Common.material("levelNormal");
 		oMenu.m_oLevelCompleted = Common.material("levelCompleted");
@@ -194,7 +192,7 @@ public static class MenuScenes
 			Build.text("number", oLevel.transform);
 			if (i == 14) Build.text("beatLevelsToUnlock", oLevel.transform).transform.localPosition = new Vector3(0f, -0.4f, 0f);
 			Common.onDirection(oLevel);
-			Common.onCall(oLevel, eGUIEventActivator.Green, _oMenu, "playLevelKeyMouse");
+			Common.onCall(oLevel, eGUIEventActivator.Green, _oMenu, "playLevelPad");
 			Common.onCall(oLevel, eGUIEventActivator.Blue, _oMenu, "playSpeedRunKeyMouse");
 			if (i == 0) oWorld.m_oSelectedElement = oLevel;
 		}

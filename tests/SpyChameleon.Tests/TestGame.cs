@@ -9,6 +9,8 @@ public class TestGame : IDisposable
 {
 	public readonly string m_sDataFolder = Path.Combine(Path.GetTempPath(), "spychameleon-test-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter m_oOut = new StringWriter();
+	readonly StringWriter m_oErr = new StringWriter();	// the engine stand-in prints a script's exception there
+	readonly TextWriter m_oStdErr = Console.Error;
 	int m_iRead;
 
 	public TestGame()
@@ -21,6 +23,7 @@ public class TestGame : IDisposable
 	public void start()
 	{
 		Environment.SetEnvironmentVariable("SPYCHAMELEON_DATA", m_sDataFolder);
+		Console.SetError(m_oErr);
 		GameHost.start(m_oOut);
 	}
 
@@ -28,6 +31,7 @@ public class TestGame : IDisposable
 	public string run(params string[] _asCommands)
 	{
 		foreach (string sCommand in _asCommands) GameHost.run(sCommand);
+		if (m_oErr.ToString().Length > 0) throw new Exception("a script threw or logged an error:\n" + m_oErr);
 		string sAll = m_oOut.ToString();
 		string sNew = sAll.Substring(m_iRead);
 		m_iRead = sAll.Length;
@@ -36,6 +40,7 @@ public class TestGame : IDisposable
 
 	public void Dispose()
 	{
+		Console.SetError(m_oStdErr);
 		Directory.Delete(m_sDataFolder, true);
 	}
 }

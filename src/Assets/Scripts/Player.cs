@@ -649,6 +649,8 @@ public class Player : MonoBehaviour
         } else if( sName=="mutationTrigger") {
             playTouchAnim( collider.transform.position, false );
             DataManager.Instance.savedData.m_iMutationSwitchHits++;
+        } else if( sName=="box" ) {
+            hideInBox( collider.transform );
         }
 	}
 

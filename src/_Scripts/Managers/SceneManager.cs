@@ -27,6 +27,7 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	public void loadLevel(int _iIndex, bool _bFade, float _fFadeOutTime, float _fFadeInTime, bool _bShowLoading) {
+		if (m_iPhase == ePhase.FadingOut) return; // a load is under way (StateLogo asks every frame once its time is up)
 		m_iLevelToLoad = _iIndex;
 		m_bFade = _bFade;
 		m_fFadeOutTime = _fFadeOutTime;

@@ -1,0 +1,30 @@
+using System.Globalization;
+using Xunit;
+
+public class UnityUtilsTests
+{
+	// hours and minutes only when over an hour / a minute, each followed by the separator
+	[Theory]
+	[InlineData(5.5f, " ", "5.50s")]
+	[InlineData(125.5f, " ", "2m 5.50s")]
+	[InlineData(125.5f, ":", "2m:5.50s")]
+	[InlineData(3725.5f, " ", "1h 2m 5.50s")]
+	[InlineData(3600.25f, " ", "1h 0.25s")]
+	public void chronoFormat(float _fTime, string _sSeparator, string _sExpected)
+	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Assert.Equal(_sExpected, UnityUtils.toChronoFormat(_fTime, "n2", _sSeparator));
+	}
+
+	// a word starts at each capital and at each run of digits
+	[Theory]
+	[InlineData("CompleteLevels5", "Complete Levels 5")]
+	[InlineData("Level10NoColor", "Level 10 No Color")]
+	[InlineData("RGBAgent", "R G B Agent")]
+	[InlineData("12ab", "12 ab")]
+	[InlineData("", "")]
+	public void separateWords(string _sName, string _sExpected)
+	{
+		Assert.Equal(_sExpected, _sName.separateWords(true, true));
+	}
+}
