@@ -108,4 +108,91 @@ public class MenuJobTests
 			Assert.Contains("scene 8: StateShowLevel", oGame.run("wait 2.5"));
 		}
 	}
+
+	[Fact]
+	public void progress_showsPercentageStatsAndTheCompletionTexture()
+	{
+		// every level with its flies, ladybugs and time: 375 of 465 without achievements, all of it with them
+		Action<SaveData> oAll = o => {
+			completed(75, 75)(o);
+			foreach (SaveDataLevel oLevel in o.m_aoSinglePlayerLevels) oLevel.collectibles = true;
+			o.m_iColorChanges = 321;
+			o.m_aoSinglePlayerLevels[40].spotted = 7;
+		};
+		using (TestGame oGame = withSave(oAll)) {
+			toMenu(oGame);
+			string sOut = oGame.run("press Down", "wait 0.3", "press Return", "wait 1", "screen");
+			Assert.Contains("menuDirector: achievements > achievementsTable > achievement0", sOut);
+			Assert.Contains("percentage: 80", sOut);
+			Assert.Contains("| Total color changes | Total spotted times | Spotted at level 41 |", sOut);
+			Assert.Contains("stats2: 80% | 0.00s | 12m 30.00s | 0m | 0 | 321 | 0 | 7 |", sOut);
+			Assert.True(StateMainMenu.Instance.m_oCompleteTexture.enabled);
+			Assert.False(StateMainMenu.Instance.m_oFullCompleteTexture.enabled);
+
+			foreach (AchievementData oAchievement in AchievementManager.Instance.m_aoValues) oAchievement.completed = true;
+			DataManager.Instance.save();
+			oGame.start();
+			toMenu(oGame);
+			Assert.Contains("percentage: 100", oGame.run("press Down", "wait 0.3", "press Return", "wait 1", "screen"));
+			Assert.True(StateMainMenu.Instance.m_oFullCompleteTexture.enabled);
+			Assert.False(StateMainMenu.Instance.m_oCompleteTexture.enabled);
+		}
+	}
+
+	[Fact]
+	public void achievements_colourTheThirtyEntries_andDescribeTheSelectedOne()
+	{
+		using (TestGame oGame = withSave(o => AchievementManager.Instance.achieve(eAchievement.CompleteWorld1))) {
+			toMenu(oGame);
+			string sOut = oGame.run("press Down", "wait 0.3", "press Return", "wait 1", "press Right", "wait 0.3", "screen");
+			Assert.Contains("achievementsTable > achievement1", sOut);
+			Assert.Contains("achievementDescription: Complete World 1 - Complete every level of world 1", sOut);
+			GUIElement[] aoEntries = GameObject.Find("achievementsTable").GetComponentsInChildren<GUIElement>().Skip(1).ToArray();
+			Assert.Equal(30, aoEntries.Length);
+			Assert.Equal(new[] { false, true, false }, aoEntries.Take(3).Select(o => o.GetComponent<MeshRenderer>().material.color == GlobalData.Instance.m_oAchievedColor));
+
+			click(oGame, "achievement13");
+			Assert.Contains("achievementDescription: Ladybugs 75 - Collect all the ladybugs in all 75 levels", oGame.run("wait 0.1", "screen"));
+			Assert.Contains("menuDirector: main", oGame.run("press Escape", "wait 1", "screen"));
+		}
+	}
+
+	[Fact]
+	public void options_changeVolumesFullScreenResolutionAndQuality_savedOnLeaving()
+	{
+		using (TestGame oGame = new TestGame()) {
+			toMenu(oGame);
+			string sOut = oGame.run("press Down", "wait 0.3", "press Down", "wait 0.3", "press Return", "wait 1", "press Right", "press Down", "press Left", "screen");
+			File.WriteAllText("/tmp/dbg5.txt", sOut);
+			Assert.Contains("musicSlider/label: 80%", sOut);
+			Assert.Contains("soundSlider/label: 60%", sOut);
+			Assert.Equal((0.8f, 0.6f), (AudioManager.Instance.getVolume("music"), AudioManager.Instance.getVolume("sound")));
+
+			// full screen on (only at the native resolution; the resolution can't change then), and off again
+			sOut = oGame.run("press Down", "press Right", "screen");
+			File.AppendAllText("/tmp/dbg5.txt", "----\n" + sOut);
+			Assert.Contains("fullScreen/label: YES", sOut);
+			Assert.True(Screen.fullScreen);
+			Assert.False(GameObject.Find("resolution").GetComponent<GUIElement>().m_bEnableSelection);
+			sOut = oGame.run("press Right", "press Down", "press Left", "screen");
+			File.AppendAllText("/tmp/dbg5.txt", "----\n" + sOut);
+			Assert.Contains("resolution/label: 1600x900", sOut);
+			Assert.Equal(1920, Screen.width);
+			click(oGame, "buttonApplyRes");
+			Assert.Equal((1600, 900, false), (Screen.width, Screen.height, Screen.fullScreen));
+			Assert.False(element("fullScreen").m_bEnableSelection);
+
+			sOut = oGame.run("press Down", "press Right", "press Return", "screen");
+			File.AppendAllText("/tmp/dbg5.txt", "----\n" + sOut);
+			Assert.Contains("quality/label: Good", sOut);
+			Assert.Equal(3, QualitySettings.GetQualityLevel());
+
+			string sSave = Path.Combine(oGame.m_sDataFolder, DataManager.Instance.m_sDefaultSaveName);
+			Assert.False(File.Exists(sSave));
+			Assert.Contains("menuDirector: main", oGame.run("press Escape", "wait 1", "screen"));
+			Assert.True(File.Exists(sSave));
+			oGame.start();
+			Assert.Equal((1600, 900, 3, 0.8f, 0.6f), (Screen.width, Screen.height, QualitySettings.GetQualityLevel(), AudioManager.Instance.getVolume("music"), AudioManager.Instance.getVolume("sound")));
+		}
+	}
 }
