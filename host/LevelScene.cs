@@ -112,14 +112,15 @@ public static class LevelScene
 		trigger(oCheckpoint, 1f, true, new GameEvent { m_iType = eGameEvent.ActivateCheckpoint, m_oGameObject = oCheckpoint });
 	}
 
-	// picked (and hidden) when the player touches its child trigger (a Trigger reactivates its own object); a rollback gives it back
-	static void pickable(string _sName, string _sTag, Vector3 _vPosition)
+	// picked (and hidden) when the player touches its child trigger (a Trigger reactivates its own object); a rollback gives it back.
+	// An item to carry (not a collectible) is handed as its prefab: the player's hand gets a copy of it.
+	static void pickable(string _sName, string _sTag, Vector3 _vPosition, GameObject _oPrefab = null)
 	{
 		GameObject oItem = Build.obj(_sName, null, _vPosition, _sTag);
 		renderer(oItem, _sName);
-		Build.add<PickableItem>(oItem, o => o.m_oPrefab = oItem);
+		Build.add<PickableItem>(oItem, o => o.m_oPrefab = _oPrefab ?? oItem);
 		trigger(Build.obj("trigger", oItem.transform, Vector3.zero), 1f, true,
-			new GameEvent { m_iType = eGameEvent.AddItem, m_oGameObject = oItem, m_bBool = true },
+			new GameEvent { m_iType = eGameEvent.AddItem, m_oGameObject = _oPrefab ?? oItem, m_bBool = true },
 			new GameEvent { m_iType = eGameEvent.ActivateObject, m_oGameObject = oItem, m_bBool = false });
 	}
 
@@ -143,7 +144,7 @@ public static class LevelScene
 		GameObject oParticles = Build.obj("ratParticles");
 		Engine.EndAssets();
 		GameObject oRat = Build.obj("ratWalker", null, new Vector3(14f, 0f, 5f), "enemy");
-		Build.add<PathFollower>(oRat, o => o.path = oPath.transform);
+		Build.add<PathFollower>(oRat, o => { o.path = oPath.transform; o.m_bManualUpdate = true; });	// moved by its Enemy
 		GameObject oMouseMesh = Build.obj("mouse", oRat.transform, Vector3.zero);
 		GameObject oRatMesh = Build.obj("rat", oRat.transform, Vector3.zero);
 		renderer(oMouseMesh, "mouse");
@@ -236,14 +237,18 @@ public static class LevelScene
 		PathFollower oWallFollower = Build.add<PathFollower>(oWall, o => { o.path = oWallPath.transform; o.orientate = false; o.m_bManualUpdate = true; });
 		switchFor("movingWallSwitch", 35.5f, Build.add<MovingWall>(oWall, o => o.m_oPathFollower = oWallFollower));
 
-		// a two-state console (x 38.5, z 4), its switch at x 38.5
+		// a two-state console (x 38.5, z 4), its switch at x 38.5 works for a green player holding the key lying at x 40, z -4
+		Engine.BeginAssets();
+		GameObject oKey = Build.obj("key");
+		Engine.EndAssets();
+		pickable("keyPickable", null, new Vector3(40f, 0f, -4f), oKey);
 		GameObject oConsole = Build.obj("console", null, new Vector3(38.5f, 0f, 4f));
 		MeshRenderer oConsoleRenderer = renderer(oConsole, "console", "consoleScreenOff", "consoleLightOff");
 		switchFor("consoleSwitch", 38.5f, Build.add<TwoStateConsole>(oConsole, o => {
 			o.m_oMeshRenderer = oConsoleRenderer;
 			o.m_aoMaterials = new[] { Common.material("consoleScreenOff"), Common.material("consoleScreenOn") };
 			o.m_aoLightMaterials = new[] { Common.material("consoleLightOff"), Common.material("consoleLightOn") };
-		}));
+		}), new TriggerCondition { m_iType = eCondition.HasItem, m_oGameObject = oKey }, new TriggerCondition { m_iType = eCondition.IsColoured, m_iColor = eColor.Green });
 
 		// a coloured panel: its switch (x 41.5) turns the A tile of section 6 (x 37..43, z 2..8) from blue to green and back
 		GameObject oPanel = Build.obj("coloredPanel", null, new Vector3(41.5f, 0f, 2.5f));
@@ -264,11 +269,13 @@ public static class LevelScene
 	}
 
 	// a floor switch at (_fX, 0, -4): "buttonTrigger" calls _oTarget.onOff each time the player steps on it
-	static void switchFor(string _sName, float _fX, TriggerableElement _oTarget)
+	static void switchFor(string _sName, float _fX, TriggerableElement _oTarget, params TriggerCondition[] _aoConditions)
 	{
 		GameObject oSwitch = Build.obj(_sName, null, new Vector3(_fX, 0f, -4f));
 		renderer(oSwitch, "switch");
-		trigger(Build.obj("buttonTrigger", oSwitch.transform, Vector3.zero), 1.5f, false, call(_oTarget, "onOff", "onOff"));
+		Trigger oTrigger = trigger(Build.obj("buttonTrigger", oSwitch.transform, Vector3.zero), 1.5f, false, call(_oTarget, "onOff", "onOff"));
+		oTrigger.m_aoConditions = _aoConditions;
+		oTrigger.m_iConditions = _aoConditions.Length;
 	}
 
 	static GameEvent call(Component _oTarget, string _sMethod, string _sRollback)

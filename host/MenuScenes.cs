@@ -131,11 +131,13 @@ public static class MenuScenes
 		oMenu.m_oRESOption = oResolution;
 		oMenu.m_oREStext1 = text("resText1", oResolution.transform, new Vector3(-3f, 0f, 0f), "RESOLUTION");
 		oMenu.m_oREStext2 = text("resText2", oResolution.transform, new Vector3(0f, -0.4f, 0f), "RETURN to apply");
+		GUIElement oApplyHint = Common.element("applyHint", oResolution.transform, new Vector3(-1.5f, -0.4f, 0f), null, false);
+		Build.add<ButtonHelper>(oApplyHint.gameObject, o => { o.m_iButton = eButtonHelper.Green; o.m_iKey = eKeyHelper.Return; o.m_oButton = oApplyHint; });
 		oMenu.m_oRESArrow1 = renderer("resArrowLeft", oResolution.transform, new Vector3(-1f, 0f, 0f));
 		oMenu.m_oRESArrow2 = renderer("resArrowRight", oResolution.transform, new Vector3(1f, 0f, 0f));
 		GameObject oApply = Build.obj("buttonApplyRes", tOptions, new Vector3(3f, fY + 0.8f, 0f), null, "UI");
 		Build.box(oApply, new Vector3(1f, 0.6f, 0.1f));
-		renderer("buttonApplyResGraphic", oApply.transform, Vector3.zero);
+		Build.add<MouseOverAnimation>(renderer("buttonApplyResGraphic", oApply.transform, Vector3.zero).gameObject);
 		Build.text("buttonApplyResText", oApply.transform, "APPLY");
 		oMenu.m_oRESApply = oApply;
 		oMenu.m_oQuality = option<GUIOptionList>("quality", tOptions, ref fY);
@@ -263,7 +265,7 @@ public static class MenuScenes
 		floor("endLevel", 41f, 2f, "endLevel");
 		string[] asCredits = { "SPY CHAMELEON", "RGB AGENT", "a game by Unept", "THANKS FOR PLAYING" };
 		for (int i = 0; i < asCredits.Length; i++) {
-			text("credits" + (i + 1), null, new Vector3(6f + i * 9f, 0.1f, 2f), asCredits[i]);
+			Build.add<Billboard>(text("credits" + (i + 1), null, new Vector3(6f + i * 9f, 0.1f, 2f), asCredits[i]).gameObject);
 		}
 
 		GameObject oPlayer = Build.obj("player", null, Vector3.zero, "player", "player");

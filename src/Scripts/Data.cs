@@ -98,7 +98,7 @@ public static class UnityUtils {
     }
 
     public static float centimetersToPixelsWidth(this float _fCm) {
-        Vector2 vDimensions = Vector2.zero;
+        Vector2 vDimensions = getDimensions(m_fScreenDiagonalCentimeters, Screen.width, Screen.height);
         return _fCm * (Screen.width / vDimensions.x);
     }
 

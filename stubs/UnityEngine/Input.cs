@@ -1,4 +1,4 @@
-// Stand-in for Unity: Input (keyboard, mouse, axes, buttons fed by the host; no touch screen), KeyCode, Touch, TouchPhase.
+// Stand-in for Unity: Input (keyboard, mouse, axes, buttons touches fed by the host), KeyCode, Touch, TouchPhase.
 using System;
 using System.Collections.Generic;
 
@@ -20,7 +20,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return s_abMouseUp[button]; }
 		public static Vector3 mousePosition { get { return s_vMouse; } }
 		public static bool GetButtonDown(string buttonName) { return s_asButtonsDown.Contains(buttonName); }
-		public static Touch[] touches { get { return new Touch[0]; } }
+		static Touch[] s_aoTouches = new Touch[0];
+		public static Touch[] touches { get { return s_aoTouches; } }
 
 		// no project axes: an axis reads what the host set, else 0
 		public static float GetAxis(string axisName)
@@ -44,6 +45,7 @@ namespace UnityEngine
 		}
 		public static void SetMousePosition(Vector3 position) { s_vMouse = position; }
 		public static void SetAxis(string axisName, float value) { s_dAxes[axisName] = value; }
+		public static void SetTouches(params Touch[] aoTouches) { s_aoTouches = aoTouches; }
 		public static void SetButton(string buttonName, bool down)
 		{
 			if (down && s_asButtons.Add(buttonName)) s_asButtonsDown.Add(buttonName);
@@ -67,6 +69,7 @@ namespace UnityEngine
 			Array.Clear(s_abMouse, 0, 3);
 			s_dAxes.Clear();
 			s_vMouse = Vector3.zero;
+			s_aoTouches = new Touch[0];
 		}
 	}
 

@@ -25,13 +25,19 @@ public class TestGame : IDisposable
 		Environment.SetEnvironmentVariable("SPYCHAMELEON_DATA", m_sDataFolder);
 		Console.SetError(m_oErr);
 		GameHost.start(m_oOut);
+		checkErrors();
+	}
+
+	void checkErrors()
+	{
+		if (m_oErr.ToString().Length > 0) throw new Exception("a script threw or logged an error:\n" + m_oErr);
 	}
 
 	// runs the commands; returns what the game printed since the last call
 	public string run(params string[] _asCommands)
 	{
 		foreach (string sCommand in _asCommands) GameHost.run(sCommand);
-		if (m_oErr.ToString().Length > 0) throw new Exception("a script threw or logged an error:\n" + m_oErr);
+		checkErrors();
 		string sAll = m_oOut.ToString();
 		string sNew = sAll.Substring(m_iRead);
 		m_iRead = sAll.Length;
