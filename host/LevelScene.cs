@@ -70,7 +70,7 @@ public static class LevelScene
 	}
 
 	// ---------------------------------------------------------------- player
-	static void player()
+	internal static void player()
 	{
 		GameObject oPlayer = Build.obj("player", null, Vector3.zero, "player", "player");
 		Build.box(oPlayer, new Vector3(0.5f, 1f, 0.5f)).center = new Vector3(0f, 0.5f, 0f);

@@ -263,28 +263,12 @@ public static class MenuScenes
 		floor("startLevel", 0f, 2f, "startLevel");
 		floor("creditsFloor", 20.5f, 39f, null);
 		floor("endLevel", 41f, 2f, "endLevel");
-		string[] asCredits = { "SPY CHAMELEON", "RGB AGENT", "a game by Unept", "THANKS FOR PLAYING" };
+		string[] asCredits = { "SPY CHAMELEON", "RGB AGENT", "THE END", "THANKS FOR PLAYING" };
 		for (int i = 0; i < asCredits.Length; i++) {
 			Build.add<Billboard>(text("credits" + (i + 1), null, new Vector3(6f + i * 9f, 0.1f, 2f), asCredits[i]).gameObject);
 		}
 
-		GameObject oPlayer = Build.obj("player", null, Vector3.zero, "player", "player");
-		Build.box(oPlayer, new Vector3(0.5f, 1f, 0.5f)).center = new Vector3(0f, 0.5f, 0f);
-		GameObject oMesh = Build.obj("ChameleonMesh", oPlayer.transform, Vector3.zero, null, "player");
-		Build.add<SkinnedMeshRenderer>(oMesh, o => o.sharedMaterials = new[] { Common.material("chameleonBody"), Common.material("chameleonJersey"), Common.material("chameleonGloves") });
-		Build.add<Animator>(oMesh);
-		Build.obj("B_Tongue_AttachFly", oPlayer.transform, new Vector3(0f, 0.5f, 0.3f), null, "player");
-		Transform tHand = Build.obj("hand", oPlayer.transform, new Vector3(0.3f, 0.5f, 0f), null, "player").transform;
-		Build.add<ItemPicker>(oPlayer);
-		Build.add<Player>(oPlayer, o => {
-			o.moveSpeed = 4f;
-			string[] asColours = { "Green", "Blue", "Yellow", "Red", "White" };
-			o.m_aoMaterials = Array.ConvertAll(asColours, c => Common.material("chameleon" + c));
-			o.m_aoJerseyMaterials = Array.ConvertAll(asColours, c => Common.material("jersey" + c));
-			o.m_aoGlovesMaterials = Array.ConvertAll(asColours, c => Common.material("gloves" + c));
-			o.m_oHandTransform = tHand;
-			o.m_oHideToBoxJumpCurve = Common.curve(0f, 1f);
-		});
+		LevelScene.player();
 	}
 
 	// a floor centred at x _fX, _fLength long along x and 4 wide, its top at y 0
