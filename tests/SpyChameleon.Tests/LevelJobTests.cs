@@ -3,34 +3,12 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The level jobs played through the host's level layout (host/LevelScene.cs) as a player would: the menu's keys to a
 // level, then walks of held arrows (4 units a second; Right +x, Up +z) and the colour keys.
 public class LevelJobTests
 {
-	static TestGame withSave(Action<SaveData> _oSet)
-	{
-		TestGame oGame = new TestGame();
-		if (_oSet != null) {
-			_oSet(DataManager.Instance.savedData);
-			DataManager.Instance.save();
-			oGame.start();
-		}
-		return oGame;
-	}
-
-	// levels 1.._iLevels completed in _fTime, the first _iFlyLevels of them with all their flies
-	static Action<SaveData> completed(int _iLevels, int _iFlyLevels = 0, float _fTime = 10f)
-	{
-		return o => {
-			for (int i = 0; i < _iLevels; i++) {
-				o.m_aoSinglePlayerLevels[i].completed = true;
-				o.m_aoSinglePlayerLevels[i].time = _fTime;
-				o.m_aoSinglePlayerLevels[i].miniCollectibles = i < _iFlyLevels;
-			}
-		};
-	}
-
 	// frames go by until the output shows _sText (at most _fSeconds)
 	static string until(TestGame _oGame, string _sText, float _fSeconds = 4f)
 	{

@@ -5,33 +5,11 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The menu jobs played through the host's scenes with typed keys, waits and clicks
 public class MenuJobTests
 {
-	// a game whose save (written by the game's own DataManager) holds what _oSet put in it, started afresh
-	static TestGame withSave(Action<SaveData> _oSet)
-	{
-		TestGame oGame = new TestGame();
-		_oSet(DataManager.Instance.savedData);
-		DataManager.Instance.save();
-		oGame.start();
-		return oGame;
-	}
-
-	// levels 1.._iLevels completed in _fTime, the first _iFlyLevels with all their flies
-	static Action<SaveData> completed(int _iLevels, int _iFlyLevels = 0, float _fTime = 10f)
-	{
-		return o => {
-			for (int i = 0; i < _iLevels; i++) {
-				SaveDataLevel oLevel = o.m_aoSinglePlayerLevels[i];
-				oLevel.completed = true;
-				oLevel.time = _fTime;
-				oLevel.miniCollectibles = i < _iFlyLevels;
-			}
-		};
-	}
-
 	// the logo accepted once it listens, then the menu faded in
 	static string toMenu(TestGame _oGame)
 	{

@@ -49,4 +49,28 @@ public class TestGame : IDisposable
 		Console.SetError(m_oStdErr);
 		Directory.Delete(m_sDataFolder, true);
 	}
+
+	// a game whose save (written by the game's own DataManager) holds what _oSet put in it, started afresh
+	public static TestGame withSave(Action<SaveData> _oSet)
+	{
+		TestGame oGame = new TestGame();
+		if (_oSet != null) {
+			_oSet(DataManager.Instance.savedData);
+			DataManager.Instance.save();
+			oGame.start();
+		}
+		return oGame;
+	}
+
+	// levels 1.._iLevels completed in _fTime, the first _iFlyLevels of them with all their flies
+	public static Action<SaveData> completed(int _iLevels, int _iFlyLevels = 0, float _fTime = 10f)
+	{
+		return o => {
+			for (int i = 0; i < _iLevels; i++) {
+				o.m_aoSinglePlayerLevels[i].completed = true;
+				o.m_aoSinglePlayerLevels[i].time = _fTime;
+				o.m_aoSinglePlayerLevels[i].miniCollectibles = i < _iFlyLevels;
+			}
+		};
+	}
 }
