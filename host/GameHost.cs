@@ -178,11 +178,11 @@ public static class GameHost
 		s_aoShown = aoShown;
 	}
 
-	// rendered and inside the view of the 3D or the 2D camera
+	// rendered, not scaled to nothing, and inside the view of the 3D or the 2D camera
 	static bool visible(TextMesh _oText)
 	{
 		Renderer oRenderer = _oText.GetComponent<Renderer>();
-		if (oRenderer != null && !oRenderer.enabled) return false;
+		if ((oRenderer != null && !oRenderer.enabled) || _oText.transform.lossyScale.x == 0f) return false;
 		CameraManager oCameras = (CameraManager)UnityEngine.Object.FindObjectOfType(typeof(CameraManager));
 		if (oCameras == null) return true;
 		foreach (Camera oCamera in new[] { oCameras.m_oCamera, oCameras.m_oCamera2D }) {
