@@ -21,7 +21,6 @@ namespace InControl
 		public float LastValue { get; private set; }
 		public bool IsPressed { get { return Mathf.Abs(Value) > 0.5f; } }
 		public bool WasPressed { get { return IsPressed && Mathf.Abs(LastValue) <= 0.5f; } }
-		public bool WasReleased { get { return !IsPressed && Mathf.Abs(LastValue) > 0.5f; } }
 
 		internal bool Set(float value)
 		{

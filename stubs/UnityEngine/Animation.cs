@@ -63,9 +63,7 @@ namespace UnityEngine
 		// no blending to show: the new clip plays at once
 		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
 		public void Rewind(string name) { this[name].time = 0f; }
-		public void Stop() { foreach (AnimationState s in m_dStates.Values) { s.enabled = false; s.time = 0f; } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
-		public bool isPlaying { get { foreach (AnimationState s in m_dStates.Values) if (s.enabled) return true; return false; } }
 	}
 
 	public class Animator : Behaviour
@@ -81,7 +79,6 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { m_dIntegers[name] = value; }
 		public int GetInteger(string name) { int i; m_dIntegers.TryGetValue(name, out i); return i; }
 		public void SetFloat(string name, float value) { m_dFloats[name] = value; }
-		public float GetFloat(string name) { float f; m_dFloats.TryGetValue(name, out f); return f; }
 		public void Play(string stateName) { m_sState = stateName; }
 	}
 }

@@ -5,10 +5,6 @@ namespace UnityEngine
 	{
 		public float length { get; private set; }
 		AudioClip() { }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip { name = name, length = lengthSamples / (float)frequency };
-		}
 	}
 
 	public class AudioSource : Behaviour

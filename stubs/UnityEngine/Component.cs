@@ -14,8 +14,6 @@ public class Component : Object
 	public string tag { get { return m_oGameObject.tag; } set { m_oGameObject.tag = value; } }
 	public Collider collider { get { return m_oGameObject.collider; } }
 
-	public bool CompareTag(string tag) { return m_oGameObject.tag == tag; }
-	public Component GetComponent(Type type) { return m_oGameObject.GetComponent(type); }
 	public T GetComponent<T>() where T : Component { return m_oGameObject.GetComponent<T>(); }
 	public T[] GetComponents<T>() where T : Component { return m_oGameObject.GetComponents<T>(); }
 	public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component { return m_oGameObject.GetComponentInChildren<T>(includeInactive); }

@@ -1,12 +1,10 @@
-// Stand-in for Unity: Debug (Log to stdout, warnings and errors to stderr; nothing is drawn, Break does not pause).
+// Stand-in for Unity: Debug (errors to stderr; nothing is drawn, Break does not pause).
 using System;
 
 namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static void Log(object message) { Console.Out.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 		public static void Break() { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }

@@ -23,7 +23,6 @@ public static class Engine
 	static Dictionary<(Type, string), MethodInfo> s_aoMethods = new Dictionary<(Type, string), MethodInfo>();
 
 	public static bool QuitRequested { get; internal set; }
-	public static IEnumerable<GameObject> SceneObjects { get { return s_aoObjects.Where(go => !go.m_bDestroyed).ToList(); } }
 	internal static int levelCount { get { return s_aoScenes.Count == 0 ? 0 : s_aoScenes.Keys.Max() + 1; } }
 
 	public static void RegisterScene(int buildIndex, Action build) { s_aoScenes[buildIndex] = build; }

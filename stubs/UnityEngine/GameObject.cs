@@ -32,7 +32,6 @@ public sealed class GameObject : Object
 	public bool activeInHierarchy { get { return m_bActiveSelf && (m_oTransform.m_oParent == null || m_oTransform.m_oParent.gameObject.activeInHierarchy); } }
 	public Collider collider { get { return GetComponent<Collider>(); } }
 
-	public bool CompareTag(string tag) { return this.tag == tag; }
 
 	public void SetActive(bool value)
 	{
@@ -50,8 +49,7 @@ public sealed class GameObject : Object
 
 	public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-	public Component GetComponent(Type type) { return m_aoComponents.FirstOrDefault(c => !c.m_bDestroyed && type.IsInstanceOfType(c)); }
-	public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+	public T GetComponent<T>() where T : Component { return (T)m_aoComponents.FirstOrDefault(c => !c.m_bDestroyed && c is T); }
 	public T[] GetComponents<T>() where T : Component { return m_aoComponents.Where(c => !c.m_bDestroyed).OfType<T>().ToArray(); }
 
 	public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }

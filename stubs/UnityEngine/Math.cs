@@ -110,19 +110,6 @@ namespace UnityEngine
 		// Unity's order: z first, then x, then y
 		public static Quaternion Euler(float x, float y, float z) { return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward); }
 		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float m02 = 2f * (x * z + w * y), m22 = 1f - 2f * (x * x + y * y), m12 = 2f * (y * z - w * x);
-				float m10 = 2f * (x * y + w * z), m11 = 1f - 2f * (x * x + z * z), m20 = 2f * (x * z - w * y), m00 = 1f - 2f * (y * y + z * z);
-				float ex = Mathf.Asin(Mathf.Clamp(-m12, -1f, 1f)), ey, ez = 0f;
-				if (Mathf.Abs(m12) < 0.99999f) { ey = Mathf.Atan2(m02, m22); ez = Mathf.Atan2(m10, m11); }
-				else ey = Mathf.Atan2(-m20, m00);
-				return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360f), Mathf.Repeat(ey * Mathf.Rad2Deg, 360f), Mathf.Repeat(ez * Mathf.Rad2Deg, 360f));
-			}
-			set { this = Euler(value); }
-		}
 
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{

@@ -107,7 +107,6 @@ public struct Ray
 	public Vector3 origin { get; set; }
 	public Vector3 direction { get { return m_vDirection; } set { m_vDirection = value.normalized; } }
 	public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_vDirection = direction.normalized; }
-	public Vector3 GetPoint(float distance) { return origin + m_vDirection * distance; }
 }
 
 public struct RaycastHit

@@ -32,8 +32,6 @@ public class Transform : Component, IEnumerable
 
 	public Vector3 lossyScale { get { return m_oParent == null ? m_vLocalScale : Vector3.Scale(m_oParent.lossyScale, m_vLocalScale); } }
 
-	public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-	public Vector3 localEulerAngles { get { return m_qLocalRotation.eulerAngles; } set { m_qLocalRotation = Quaternion.Euler(value); } }
 
 	public Vector3 forward { get { return rotation * Vector3.forward; } }
 	public Vector3 right { get { return rotation * Vector3.right; } }
@@ -70,7 +68,6 @@ public class Transform : Component, IEnumerable
 	static float divide(float a, float b) { return b == 0f ? a : a / b; }
 
 	public Transform root { get { return m_oParent == null ? this : m_oParent.root; } }
-	public int childCount { get { return m_aoChildren.Count; } }
 	public Transform GetChild(int index) { return m_aoChildren[index]; }
 	public IEnumerator GetEnumerator() { return new List<Transform>(m_aoChildren).GetEnumerator(); }
 

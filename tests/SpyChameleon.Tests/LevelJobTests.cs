@@ -83,7 +83,7 @@ public class LevelJobTests
 			Assert.DoesNotContain("StatePlay", oGame.run("hold Right 1", "wait 1.8"));
 			Assert.Contains("scene 2: StatePlay", oGame.run("wait 0.2"));	// 3 s of overview
 			Assert.Equal(eCameraPlayState.ToPlayer, CameraPlay.Instance.m_iState);
-			Assert.Contains("ready: ready?", oGame.run("screen"));
+			Assert.Contains("ready: ready?", oGame.run("wait 0.1", "screen"));
 			Assert.Equal(("start", "off"), (StatePlay.Instance.m_oReady.m_oCurrentAnimation.m_sName, StatePlay.Instance.m_oGo.m_oCurrentAnimation.m_sName));
 
 			oGame.run("hold Right 1.8");	// no walking during the countdown
@@ -319,20 +319,18 @@ public class LevelJobTests
 		}
 	}
 
-	// job 16: a world's last level, the ones before it done with their flies
-	[Theory]
-	[InlineData(15, "scene 1: StateMainMenu", "world2 > 16")]
-	[InlineData(75, "scene 78: StateCredits", "credits1: SPY CHAMELEON")]
-	public void worldsLastLevel_playsTheMissionCinematic_thenOpensTheNextLevelInTheMenu_orTheCredits(int _iLevel, string _sNext, string _sShown)
+	// job 16: a world's last level, the ones before it done with their flies (level 75 to the credits: MenuJobTests.credits_...)
+	[Fact]
+	public void worldsLastLevel_playsTheMissionCinematic_thenOpensTheNextLevelInTheMenu()
 	{
-		using (TestGame oGame = playing(_iLevel, completed(_iLevel - 1, _iLevel - 1))) {
+		using (TestGame oGame = playing(15, completed(14, 14))) {
 			Assert.Contains("missionText: MISSION COMPLETED", oGame.run("hold Right 12.5", "wait 1", "screen"));
 			GameObject oMission = GameObject.Find("-missionCinematic");
 			Assert.Same(CameraManager.Instance.m_oCamera.transform, oMission.transform.parent);
 			Assert.True(oMission.GetComponent<Animation>().IsPlaying("start"));
 			Assert.DoesNotContain("scene", oGame.run("press Return", "wait 3"));	// not during the cinematic
-			Assert.Contains(_sNext, oGame.run("press Return") + until(oGame, _sNext));
-			Assert.Contains(_sShown, oGame.run("wait 1", "screen"));
+			Assert.Contains("scene 1: StateMainMenu", oGame.run("press Return") + until(oGame, "scene 1: StateMainMenu"));
+			Assert.Contains("world2 > 16", oGame.run("wait 1", "screen"));
 		}
 	}
 

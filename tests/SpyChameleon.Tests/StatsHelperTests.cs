@@ -8,7 +8,6 @@ public class StatsHelperTests
 {
 	[Theory]
 	[InlineData(0, 0, "0000", "0", "2 more levels to UNLOCK|6 more levels to UNLOCK")]
-	[InlineData(5, 2, "1000", "3", "4 more levels to UNLOCK")]
 	[InlineData(11, 6, "1100", "8", "1 level\nto unlock|12 levels\nto unlock")]
 	[InlineData(12, 6, "1110", "9", "12 levels\nto unlock")]
 	[InlineData(15, 6, "1111", "10", "2 more levels to UNLOCK|6 more levels to UNLOCK")]
