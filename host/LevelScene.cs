@@ -35,7 +35,6 @@ public static class LevelScene
 		if (Scenes.isWorldsLastLevel(_iBuildIndex)) {
 			GameObject oMission = Build.obj("-missionCinematic", null, new Vector3(1000f, 1000f, 1000f));
 			Common.animation(oMission, 4f, "start");
-			text("missionText", oMission.transform, new Vector3(0f, 0f, -5f), "MISSION COMPLETED");
 		}
 	}
 
@@ -341,7 +340,6 @@ public static class LevelScene
 		GUIElement oPause = director("pause", tGUI, Vector3.zero);
 		_oPause.m_oDirector = oPause;
 		_oPause.m_oFadeColor = new Color(0f, 0f, 0f, 0.5f);
-		text("title", oPause.transform, new Vector3(0f, 3f, 0f), "PAUSE");
 		menu(oPause, 1f,
 			button("resume", oPause.transform, new Vector3(0f, 1f, 0f), "RESUME", _oPause, "resumeGame"),
 			button("restart", oPause.transform, new Vector3(0f, 0f, 0f), "RESTART", _oPause, "restartLevel"),
@@ -363,7 +361,6 @@ public static class LevelScene
 		_oCompleted.m_oDirector = oCompleted.gameObject;
 		_oCompleted.m_oLevelCompletedDirector = oCompleted;
 		GameObject oPanel = Build.obj("panel", tCompleted, new Vector3(0f, 4f, 0f));
-		text("title", oPanel.transform, Vector3.zero, "LEVEL COMPLETED");
 		_oCompleted.m_oLevelCompletedAnimator = panelAnimator(oPanel);
 		_oCompleted.m_oLevelNumberObject = Build.obj("levelNumberObject", tCompleted, new Vector3(3f, 4f, 0f)).transform;
 		_oCompleted.m_oLevelNumber = text("levelNumber", _oCompleted.m_oLevelNumberObject, Vector3.zero);
@@ -444,7 +441,6 @@ public static class LevelScene
 	static GUIElement spotted(string _sName, Transform _oParent, Vector3 _vPosition, StateSpotted _oState)
 	{
 		GUIElement oDirector = director(_sName, _oParent, _vPosition);
-		text("title", oDirector.transform, new Vector3(0f, 1f, 0f), "SPOTTED!");
 		menu(oDirector, 0f,
 			button("tryAgain", oDirector.transform, new Vector3(-3f, 0f, 0f), "TRY AGAIN", _oState, "tryAgain"),
 			button("restart", oDirector.transform, new Vector3(0f, 0f, 0f), "RESTART", _oState, "restartLevel"),

@@ -26,8 +26,6 @@ public static class MenuScenes
 		oLogo.m_oSpyAnimation = Common.animation(Build.obj("spy", oLogoObject.transform), 3f, "Chameleon_CIN_LogoCOLORS1");
 		oLogo.m_oLettersAnimation = Common.animation(Build.obj("letters", oLogoObject.transform), 1f, "start");
 		oLogo.m_oRobotAnimator = Build.add<Animator>(Build.obj("robot", oLogoObject.transform));
-		Build.text("title", oLogoObject.transform, "SPY CHAMELEON");
-		Build.text("pressStart", oLogoObject.transform, "press RETURN").transform.localPosition = new Vector3(0f, -2f, 0f);
 	}
 
 	public static void menu()

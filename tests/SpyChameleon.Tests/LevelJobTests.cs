@@ -171,7 +171,6 @@ public class LevelJobTests
 				return;
 			}
 			Assert.Contains("scene 2: StateSpotted", sOut);
-			Assert.Contains("title: SPOTTED!", oGame.run("wait 1", "screen"));
 			Assert.Equal(Enumerable.Range(0, 6).Select(i => i == (int)_iCinematic ? 1 : 0), aoCinematics.Select(o => o.GetInteger("state")));
 			Assert.Equal((1, 1), (saved.m_iTimesSpotted, saved.m_aoSinglePlayerLevels[0].spotted));
 		}
@@ -265,7 +264,7 @@ public class LevelJobTests
 		using (TestGame oGame = playing(1, completed(1, 1))) {
 			oGame.run("hold Right 1");
 			string sOut = oGame.run("press Space", "screen");
-			foreach (string s in new[] { "scene 2: StatePause", "pause: resume [button]", "title: PAUSE", "missionLadybugs/label: ladybug", "timeToBeat: 20.00" }) {
+			foreach (string s in new[] { "scene 2: StatePause", "pause: resume [button]", "missionLadybugs/label: ladybug", "timeToBeat: 20.00" }) {
 				Assert.Contains(s, sOut);
 			}
 			Assert.DoesNotContain("ladybugsLocked", sOut);
@@ -324,7 +323,7 @@ public class LevelJobTests
 	public void worldsLastLevel_playsTheMissionCinematic_thenOpensTheNextLevelInTheMenu()
 	{
 		using (TestGame oGame = playing(15, completed(14, 14))) {
-			Assert.Contains("missionText: MISSION COMPLETED", oGame.run("hold Right 12.5", "wait 1", "screen"));
+			oGame.run("hold Right 12.5", "wait 1");
 			GameObject oMission = GameObject.Find("-missionCinematic");
 			Assert.Same(CameraManager.Instance.m_oCamera.transform, oMission.transform.parent);
 			Assert.True(oMission.GetComponent<Animation>().IsPlaying("start"));

@@ -36,8 +36,7 @@ public class MenuJobTests
 			Assert.Equal(1, QualitySettings.GetQualityLevel());
 			Assert.Equal((0.3f, 0.4f), (AudioManager.Instance.getVolume("music"), AudioManager.Instance.getVolume("sound")));
 
-			string sOut = oGame.run("wait 0.1", "screen", "press Return", "wait 2");
-			Assert.Contains("title: SPY CHAMELEON", sOut);
+			string sOut = oGame.run("wait 0.1", "press Return", "wait 2");
 			Assert.Contains("scene 0: StateLogo", sOut);
 			Assert.DoesNotContain("scene 1", sOut);	// too early to accept
 			sOut = oGame.run("press Return", "wait 2.5", "screen");
