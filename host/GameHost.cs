@@ -39,6 +39,11 @@ public static class GameHost
 		s_aoShown.Clear();
 		s_vMouse = Vector3.zero;
 
+		// the project's input-manager buttons: Green_N and Start_N are joystick N's buttons 0 (A) and 7 (Start)
+		for (int i = 1; i <= 4; i++) {
+			Input.SetButtonKeys("Green_" + i, (KeyCode)Enum.Parse(typeof(KeyCode), "Joystick" + i + "Button0"));
+			Input.SetButtonKeys("Start_" + i, (KeyCode)Enum.Parse(typeof(KeyCode), "Joystick" + i + "Button7"));
+		}
 		Engine.RegisterScene(0, MenuScenes.logo);
 		Engine.RegisterScene(1, MenuScenes.menu);
 		for (int i = 2; i <= 76; i++) {

@@ -56,6 +56,11 @@ public static class LevelScene
 			if (i == 6) s_oPanelTile = oA;
 			if (i == 7) s_oTimelineTile = oA;
 		}
+
+		// the controls' tutorial on the corridor by the start: GlobalData shows the keyboard's or the pad's, as the level was started
+		Transform tTutorials = Build.obj("tutorials", null, new Vector3(3f, 0.1f, -1.5f)).transform;
+		Build.text("tutorialKeyboard", tTutorials, "ARROWS or WASD: walk | RETURN 9 0 ESCAPE: green blue yellow red");
+		Build.text("tutorialPad", tTutorials, "LEFT STICK or D-PAD: walk | A X Y B: green blue yellow red");
 	}
 
 	// a root floor tile (its own root: the player looks for a ColoredObject in the hit collider's hierarchy)

@@ -88,6 +88,7 @@ public static class MenuScenes
 				Common.onChange(aoWorlds[w].transform.Find("nextWorld").GetComponent<GUIElement>(), eGUIEventActivator.Touched, aoWorlds[w + 1], eGUIEventType.ChangeSelectedParent);
 			}
 			if (w > 0) Common.onChange(aoWorlds[w], eGUIEventActivator.Previous, aoWorlds[w - 1]);
+			back(aoWorlds[w], oMain);
 			cinematic("cinematic" + (w + 1), tDirector, new Vector3(2f * PAGE + w * PAGE, PAGE, 0f), "World " + (w + 1)).m_oElementAfterCinematic = aoWorlds[w];
 		}
 		oIntro.m_oElementAfterCinematic = aoWorlds[0];
@@ -109,6 +110,7 @@ public static class MenuScenes
 		oMenu.m_oCompleteTexture = renderer("completeTexture", oAchievements.transform, new Vector3(5f, -2f, 0f));
 		oMenu.m_oFullCompleteTexture = renderer("fullCompleteTexture", oAchievements.transform, new Vector3(5f, -2f, 0f));
 		Common.onChange(oAchievementsButton, eGUIEventActivator.Green, oAchievements, eGUIEventType.ChangeSelectedParent, eGUIEventSound.Accept);
+		back(oAchievements, oMain);
 
 		// options: music, sound, full screen, resolution (+ apply), quality, chameleon mode, gamepad set-up, back
 		GUIElement oOptions = Common.group("options", tDirector, new Vector3(0f, -2f * PAGE, 0f));
@@ -148,6 +150,7 @@ public static class MenuScenes
 		Common.onCall(oConfigButton, eGUIEventActivator.Green, oMenu, "configDevice");
 		Common.onCall(oBack, eGUIEventActivator.Green, oMenu, "saveSettings", eGUIEventSound.Cancel);
 		Common.onChange(oBack, eGUIEventActivator.Green, oMain, eGUIEventType.ChangeSelectedParent, eGUIEventSound.None);
+		back(oOptions, oMain);
 
 		// chameleon mode: collected flies and ladybugs, the ranks they unlock
 		GUIElement oChameleon = Common.group("chameleonMode", tDirector, new Vector3(0f, -3f * PAGE, 0f));
@@ -160,6 +163,7 @@ public static class MenuScenes
 			oMenu.m_aoUnlockTextMeshes[i] = text("unlock" + (i + 1), oChameleon.transform, new Vector3(0f, 1.5f - i * 1.1f, 0f));
 		}
 		Common.onChange(oChameleonButton, eGUIEventActivator.Green, oChameleon, eGUIEventType.ChangeSelectedParent, eGUIEventSound.Accept);
+		back(oChameleon, oOptions);
 
 		foreach (GUIElement oEntry in new[] { oMenu.m_oMainStart, oMenu.m_oMainContinue, oAchievementsButton, oOptionsButton, oExitButton }) {
 			Common.onDirection(oEntry);
@@ -212,6 +216,12 @@ public static class MenuScenes
 		Build.text(_sName + "Text", oObject.transform, _sText);
 		page(oCinematic, _sName + "Camera");
 		return oCinematic;
+	}
+
+	// the red button (pad B, Escape) on a page goes back to _oTo, as StateMainMenu does on Escape
+	static void back(GUIElement _oPage, GUIElement _oTo)
+	{
+		Common.onChange(_oPage, eGUIEventActivator.Red, _oTo, eGUIEventType.ChangeSelected, eGUIEventSound.Cancel);
 	}
 
 	// a menu entry below the previous one (_fY goes down); up/down move between entries

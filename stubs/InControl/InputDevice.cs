@@ -9,7 +9,7 @@ namespace InControl
 	{
 		LeftStickX, LeftStickY, RightStickX, RightStickY,
 		DPadUp, DPadDown, DPadLeft, DPadRight, LeftTrigger, RightTrigger, LeftBumper, RightBumper,
-		Action1, Action2, Action3, Action4, Start,
+		Action1, Action2, Action3, Action4, Start, Back, LeftStickButton, RightStickButton,
 		Button0, Button1, Button2, Button3, Button4, Button5, Button6, Button7, Button8, Button9,
 		Button10, Button11, Button12, Button13, Button14, Button15, Button16, Button17, Button18, Button19,
 		Analog0, Analog1, Analog2, Analog3, Analog4, Analog5, Analog6, Analog7, Analog8, Analog9

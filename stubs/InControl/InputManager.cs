@@ -15,10 +15,12 @@ namespace InControl
 		// the attached device that last had input, else the first
 		public static InputDevice ActiveDevice { get { return activeDevice ?? (devices.Count > 0 ? devices[0] : InputDevice.Null); } }
 
+		// the pad plugged in on joystick 1 is a known one (Xbox 360 layout): attached with its built-in profile
 		public static void Setup()
 		{
 			devices.Clear();
 			activeDevice = null;
+			AttachDevice(new UnityInputDevice(new Xbox360Profile()));
 		}
 
 		public static void AttachDevice(InputDevice inputDevice)

@@ -1,4 +1,4 @@
-// Stand-in for Unity: Input (keyboard, mouse, axes, buttons touches fed by the host), KeyCode, Touch, TouchPhase.
+// Stand-in for Unity: Input (keyboard, mouse, axes, touches fed by the host; buttons the host declares), KeyCode, Touch, TouchPhase.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> s_aHeld = new HashSet<KeyCode>(), s_aDown = new HashSet<KeyCode>(), s_aUp = new HashSet<KeyCode>();
-		static HashSet<string> s_asButtons = new HashSet<string>(), s_asButtonsDown = new HashSet<string>();
+		static Dictionary<string, KeyCode[]> s_dButtons = new Dictionary<string, KeyCode[]>();
 		static bool[] s_abMouse = new bool[3], s_abMouseDown = new bool[3], s_abMouseUp = new bool[3];
 		static Dictionary<string, float> s_dAxes = new Dictionary<string, float>();
 		static Vector3 s_vMouse;
@@ -19,7 +19,12 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return s_abMouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return s_abMouseUp[button]; }
 		public static Vector3 mousePosition { get { return s_vMouse; } }
-		public static bool GetButtonDown(string buttonName) { return s_asButtonsDown.Contains(buttonName); }
+		// a project input-manager button: down when one of its keys went down
+		public static bool GetButtonDown(string buttonName)
+		{
+			KeyCode[] keys;
+			return s_dButtons.TryGetValue(buttonName, out keys) && Array.Exists(keys, GetKeyDown);
+		}
 		static Touch[] s_aoTouches = new Touch[0];
 		public static Touch[] touches { get { return s_aoTouches; } }
 
@@ -32,9 +37,10 @@ namespace UnityEngine
 		}
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
-		// host side: a change made before a frame shows as Down/Up during that frame
+		// host side: a change made before a frame shows as Down/Up during that frame; Mouse0..2 are the mouse buttons too
 		public static void SetKey(KeyCode key, bool down)
 		{
+			if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2) SetMouseButton(key - KeyCode.Mouse0, down);
 			if (down ? s_aHeld.Add(key) : s_aHeld.Remove(key)) (down ? s_aDown : s_aUp).Add(key);
 		}
 		public static void SetMouseButton(int button, bool down)
@@ -46,17 +52,13 @@ namespace UnityEngine
 		public static void SetMousePosition(Vector3 position) { s_vMouse = position; }
 		public static void SetAxis(string axisName, float value) { s_dAxes[axisName] = value; }
 		public static void SetTouches(params Touch[] aoTouches) { s_aoTouches = aoTouches; }
-		public static void SetButton(string buttonName, bool down)
-		{
-			if (down && s_asButtons.Add(buttonName)) s_asButtonsDown.Add(buttonName);
-			if (!down) s_asButtons.Remove(buttonName);
-		}
+		// host side: a project input-manager button (in Unity, a project setting) and the keys it is bound to
+		public static void SetButtonKeys(string buttonName, params KeyCode[] keys) { s_dButtons[buttonName] = keys; }
 
 		internal static void endFrame()
 		{
 			s_aDown.Clear();
 			s_aUp.Clear();
-			s_asButtonsDown.Clear();
 			Array.Clear(s_abMouseDown, 0, 3);
 			Array.Clear(s_abMouseUp, 0, 3);
 		}
@@ -65,7 +67,6 @@ namespace UnityEngine
 		{
 			endFrame();
 			s_aHeld.Clear();
-			s_asButtons.Clear();
 			Array.Clear(s_abMouse, 0, 3);
 			s_dAxes.Clear();
 			s_vMouse = Vector3.zero;
@@ -106,5 +107,14 @@ namespace UnityEngine
 		Joystick1Button0 = 350, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4, Joystick1Button5, Joystick1Button6,
 		Joystick1Button7, Joystick1Button8, Joystick1Button9, Joystick1Button10, Joystick1Button11, Joystick1Button12, Joystick1Button13,
 		Joystick1Button14, Joystick1Button15, Joystick1Button16, Joystick1Button17, Joystick1Button18, Joystick1Button19,
+		Joystick2Button0 = 370, Joystick2Button1, Joystick2Button2, Joystick2Button3, Joystick2Button4, Joystick2Button5, Joystick2Button6,
+		Joystick2Button7, Joystick2Button8, Joystick2Button9, Joystick2Button10, Joystick2Button11, Joystick2Button12, Joystick2Button13,
+		Joystick2Button14, Joystick2Button15, Joystick2Button16, Joystick2Button17, Joystick2Button18, Joystick2Button19,
+		Joystick3Button0 = 390, Joystick3Button1, Joystick3Button2, Joystick3Button3, Joystick3Button4, Joystick3Button5, Joystick3Button6,
+		Joystick3Button7, Joystick3Button8, Joystick3Button9, Joystick3Button10, Joystick3Button11, Joystick3Button12, Joystick3Button13,
+		Joystick3Button14, Joystick3Button15, Joystick3Button16, Joystick3Button17, Joystick3Button18, Joystick3Button19,
+		Joystick4Button0 = 410, Joystick4Button1, Joystick4Button2, Joystick4Button3, Joystick4Button4, Joystick4Button5, Joystick4Button6,
+		Joystick4Button7, Joystick4Button8, Joystick4Button9, Joystick4Button10, Joystick4Button11, Joystick4Button12, Joystick4Button13,
+		Joystick4Button14, Joystick4Button15, Joystick4Button16, Joystick4Button17, Joystick4Button18, Joystick4Button19,
 	}
 }

@@ -13,7 +13,7 @@ public class InControlUtilsTests
 		InputManager.AttachDevice(s_oDevice);
 	}
 
-	// one InControl update with these keys held (the keyboard part of SpyChameleonProfile)
+	// one InControl update with these keys held (SpyChameleonProfile's keyboard)
 	static void hold(params KeyCode[] _aiKeys)
 	{
 		Engine.Reset();
@@ -39,14 +39,16 @@ public class InControlUtilsTests
 		Assert.True(InControlUtils.justPressedDown(s_oDevice, true));
 		Assert.False(InControlUtils.justPressedRight(s_oDevice, true));
 
+		// the pad that InputManager.Setup attaches: its right stick and d-pad
+		InputDevice oPad = InputManager.Devices[0];
 		hold();
 		Input.SetAxis("joystick 1 analog 3", -1f);
 		Input.SetAxis("joystick 1 analog 6", 1f);
 		InputManager.Update();
-		Assert.True(InControlUtils.justPressedLeft(s_oDevice, false));
-		Assert.False(InControlUtils.justPressedLeft(s_oDevice, true));
-		Assert.True(InControlUtils.justPressedUp(s_oDevice, true));
-		Assert.False(InControlUtils.justPressedUp(s_oDevice, false));
+		Assert.True(InControlUtils.justPressedLeft(oPad, false));
+		Assert.False(InControlUtils.justPressedLeft(oPad, true));
+		Assert.True(InControlUtils.justPressedUp(oPad, true));
+		Assert.False(InControlUtils.justPressedUp(oPad, false));
 	}
 
 	[Fact]

@@ -70,6 +70,7 @@ public class LevelJobTests
 			Assert.Equal(StatePlay.Instance.m_fPlayTimer, oLevel.time);
 			Assert.False(oLevel.miniCollectibles || oLevel.collectibles);
 			Assert.Contains("world1 > 1 [levelLaurel]", oGame.run("wait 2", "press Escape", "wait 2.5", "screen"));
+			Assert.Contains("menuDirector: main > continue", oGame.run("press Joystick1Button1", "wait 1", "screen"));	// the pad's B leaves the world
 		}
 	}
 
@@ -105,7 +106,11 @@ public class LevelJobTests
 	public void play_walksChangesColoursCamouflagesShowsTheHud_andTheEndPadCompletesTheLevel()
 	{
 		using (TestGame oGame = playing()) {
-			oGame.run("hold Right 2.5");
+			// the mouse button held walks towards the pointer, put 3 units right of the chameleon
+			Vector3 v = CameraManager.Instance.m_oCamera.WorldToViewportPoint(player.position + new Vector3(3f, 0f, 0f));
+			oGame.run(FormattableString.Invariant($"click {v.x * Screen.width} {v.y * Screen.height}"), "hold Mouse0 0.5");
+			near(2f, 0f, player.position, 0.3f);
+			oGame.run("hold Right 2");
 			near(10f, 0f, player.position);
 			SkinnedMeshRenderer oBody = player.GetComponentInChildren<SkinnedMeshRenderer>();
 			foreach ((string sKey, eColor iColor) in new[] { ("Joystick1Button1", eColor.Red), ("0", eColor.Yellow), ("9", eColor.Blue), ("Return", eColor.Green) }) {

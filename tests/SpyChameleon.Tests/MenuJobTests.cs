@@ -60,7 +60,7 @@ public class MenuJobTests
 			o.m_aoSinglePlayerLevels[2].collectibles = true;
 		})) {
 			Assert.Contains("menuDirector: main > continue", toMenu(oGame));
-			string sOut = oGame.run("press Return", "wait 1.7", "press Return", "wait 0.8", "screen");	// the intro skipped
+			string sOut = oGame.run("press Return", "wait 1.7", "press Joystick1Button0", "wait 0.8", "screen");	// the intro skipped by the pad's A
 			Assert.Contains("menuDirector: world1 > 1 [levelLaurel]", sOut);
 			Assert.Contains("1/number: 01", sOut);
 			Assert.Contains("lockedText: 4 more levels to UNLOCK", sOut);
@@ -74,12 +74,14 @@ public class MenuJobTests
 			Assert.Contains("world1 > 6 [levelNormal]", oGame.run("press Down", "wait 0.3", "press Down", "wait 0.3", "screen"));
 			Assert.Contains("scene 7: StateShowLevel", oGame.run("hold Return 0.1", "wait 2.5"));
 			Assert.False(GlobalData.Instance.m_bStartPad);
+			Assert.Contains("tutorialKeyboard: ARROWS", oGame.run("screen"));
 
 			// back from the pause to the level in the menu: the pad's accept, then two clicks on level 7
 			string[] asBack = { "press Return", "wait 1.5", "press Space", "wait 0.5", "press Down", "press Down", "press Return", "wait 2.5" };
 			Assert.Contains("scene 1: StateMainMenu", oGame.run(asBack));
 			Assert.Contains("scene 7: StateShowLevel", oGame.run("press Joystick1Button0", "wait 2.5"));
 			Assert.True(GlobalData.Instance.m_bStartPad);
+			Assert.Contains("tutorialPad: LEFT STICK", oGame.run("screen"));
 			oGame.run(asBack);
 			click(oGame, "7");
 			Assert.Equal("7", StateMainMenu.Instance.m_oMenuDirector.m_oSelectedElement.m_oSelectedElement.name);
@@ -322,11 +324,11 @@ public class MenuJobTests
 			toMenu(oGame);
 			Assert.Contains("menuDirector: main > optionsButton", click(oGame, "optionsButton") + oGame.run("wait 0.1", "screen"));	// the mouse over it selects it
 
-			// the apply hint shows the key while the keyboard plays, the button once a gamepad does
-			oGame.run("press Return", "wait 1");
-			Assert.Equal("keyReturn", element("applyHint").m_oMaterial.name);
-			oGame.run("press Joystick1Button8", "wait 0.1");
+			// the apply hint shows the button once the pad plays (a stick click, then A enters the options), the key after Return
+			oGame.run("press Joystick1Button8", "press Joystick1Button0", "wait 1");
 			Assert.Equal("buttonGreen", element("applyHint").m_oMaterial.name);
+			oGame.run("press Return", "wait 0.1");
+			Assert.Equal("keyReturn", element("applyHint").m_oMaterial.name);
 
 			// the mouse on the apply button grows its graphic, away shrinks it back
 			Transform tGraphic = GameObject.Find("buttonApplyResGraphic").transform;
