@@ -82,6 +82,7 @@ public static class Common
 			o.m_oTexture = Resources.Load<Texture>("black");
 			o.m_oLoadingTexture = Resources.Load<Texture>("loading");
 			o.m_oFadeInCurve = curve(0f, 1f);
+			o.m_oFadeOutCurve = curve(0f, 1f);
 			o.m_oLoadingMarkCurve = curve(0f, 1f);
 		});
 

@@ -148,8 +148,7 @@ public static class MenuScenes
 		oOptions.m_oSelectedElement = oMenu.m_oMusicVolume;
 		Common.onChange(oOptionsButton, eGUIEventActivator.Green, oOptions, eGUIEventType.ChangeSelectedParent, eGUIEventSound.Accept);
 		Common.onCall(oConfigButton, eGUIEventActivator.Green, oMenu, "configDevice");
-		Common.onCall(oBack, eGUIEventActivator.Green, oMenu, "saveSettings", eGUIEventSound.Cancel);
-		Common.onChange(oBack, eGUIEventActivator.Green, oMain, eGUIEventType.ChangeSelectedParent, eGUIEventSound.None);
+		Common.onChange(oBack, eGUIEventActivator.Green, oMain, eGUIEventType.ChangeSelectedParent, eGUIEventSound.Cancel);	// leaving the options saves them
 		back(oOptions, oMain);
 
 		// chameleon mode: collected flies and ladybugs, the ranks they unlock

@@ -177,6 +177,15 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill, bool alphaBlend = true) { }
 	}
 
+	public enum EventType { Repaint }
+
+	// the engine sends OnGUI once a frame, as the repaint
+	public class Event
+	{
+		public static Event current { get; } = new Event();
+		public EventType type { get { return EventType.Repaint; } }
+	}
+
 	public static class Gizmos
 	{
 		public static Color color = Color.white;

@@ -80,4 +80,17 @@ public class InControlUtilsTests
 		Assert.True(InControlUtils.hasAccepted(s_oDevice));
 		Assert.False(InControlUtils.hasSkipped(s_oDevice));
 	}
+
+	// MyInputManager: a trigger goes down when that same trigger was up at the last backupInfo
+	[Fact]
+	public void triggerDownAgainstTheSameTriggersLastValue()
+	{
+		Engine.Reset();
+		MyInputManager.initialize();
+		Input.SetAxis("LT_1", 1f);
+		MyInputManager.backupInfo();
+		Input.SetAxis("RT_1", 1f);
+		Assert.True(MyInputManager.getTriggerDown(1, "RT") && MyInputManager.getTriggerDown("RT"));
+		Assert.False(MyInputManager.getTriggerDown(1, "LT") || MyInputManager.getTriggerDown("LT"));
+	}
 }

@@ -287,6 +287,18 @@ public class MenuJobTests
 			string sOut = oGame.run("wait 0.2");
 			Assert.Equal(2, iLoadedAtEndFade);
 			Assert.Contains("scene 1: StateMainMenu", sOut);
+
+			// a custom fade through three colours is, three quarters in, halfway from the second to the third (3D and 2D)
+			AnimationCurve oLinear = new AnimationCurve();
+			oLinear.AddKey(new Keyframe(0f, 0f, 1f, 1f));
+			oLinear.AddKey(new Keyframe(1f, 1f, 1f, 1f));
+			oGame.run("wait 1.5");
+			oFade.fadeScreen(eFadeType.Custom, true, 1f, oLinear, 13f, Color.red, Color.green, Color.blue);
+			oGame.run("wait 0.75");
+			Assert.Equal(0.5f, oFade.m_oQuadRenderer.material.color.b, 2);
+			oFade.fadeScreen(eFadeType.Custom, false, 1f, oLinear, 0f, Color.red, Color.green, Color.blue);
+			oGame.run("wait 0.75");
+			Assert.Equal(0.5f, GUI.color.b, 2);
 		}
 	}
 
@@ -322,6 +334,13 @@ public class MenuJobTests
 	{
 		using (TestGame oGame = new TestGame()) {
 			toMenu(oGame);
+			// with the menu camera upside down, Up goes to the entry shown above: the one below
+			Transform tCamera = GameObject.Find("CameraMainMenu").transform;
+			tCamera.rotation = Quaternion.Euler(0f, 0f, 180f);
+			Assert.Contains("menuDirector: main > achievementsButton", oGame.run("wait 0.1", "press Up", "wait 0.3", "screen"));
+			tCamera.rotation = Quaternion.identity;
+			oGame.run("wait 0.1");
+			element("main").m_oSelectedElement = null;	// a page with nothing selected yet
 			Assert.Contains("menuDirector: main > optionsButton", click(oGame, "optionsButton") + oGame.run("wait 0.1", "screen"));	// the mouse over it selects it
 
 			// the apply hint shows the button once the pad plays (a stick click, then A enters the options), the key after Return

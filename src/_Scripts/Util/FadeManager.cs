@@ -59,6 +59,7 @@ public class FadeManager : MonoBehaviour
 	public void clearFade()
 	{
 		m_oQuadRenderer.enabled = false;
+		m_bFading2D = false;
 	}
 
 	public void fadeScreen(eFadeType _iType, bool _b3D, float _fTime, AnimationCurve _oCustomCurve, float _fZ, params Color[] _aoColors)
@@ -70,7 +71,7 @@ public class FadeManager : MonoBehaviour
 				fade(_fTime, m_oFadeInCurve, new Color(oColor.r, oColor.g, oColor.b, 0), oColor);
 				break;
 			case eFadeType.FadeOut:
-				fade(_fTime, m_oFadeInCurve, oColor, new Color(oColor.r, oColor.g, oColor.b, 0));
+				fade(_fTime, m_oFadeOutCurve, oColor, new Color(oColor.r, oColor.g, oColor.b, 0));
 				break;
 			default:
 				fade(_fTime, _oCustomCurve, _aoColors);
@@ -124,7 +125,7 @@ public class FadeManager : MonoBehaviour
 			float fade = m_oCurve.Evaluate(t);
 			fade = Mathf.Clamp(fade, 0, 0.999f);
 			int iIndex = (int) (fade/m_fFadeInterval);
-			m_oQuadRenderer.material.setColor(Color.Lerp(m_aoColors[iIndex%m_aoColors.Length],m_aoColors[(iIndex+1)%m_aoColors.Length],fade));
+			m_oQuadRenderer.material.setColor(Color.Lerp(m_aoColors[iIndex%m_aoColors.Length],m_aoColors[(iIndex+1)%m_aoColors.Length],fade/m_fFadeInterval-iIndex));
 			
 			if (t > 1)
 			{
@@ -137,13 +138,14 @@ public class FadeManager : MonoBehaviour
 	{		
 		if (m_bFading2D)
 		{
-			m_fTimer += Time.deltaTime;
+			if (Event.current.type == EventType.Repaint)
+				m_fTimer += Time.deltaTime;
 			float t = m_fTimer / m_fFadeTime;
 			
 			float fade = m_oCurve.Evaluate(t);
 			fade = Mathf.Clamp(fade, 0, 0.999f);
 			int iIndex = (int) (fade/m_fFadeInterval);
-			GUI.color = Color.Lerp(m_aoColors[iIndex],m_aoColors[(iIndex+1)%m_aoColors.Length],fade);
+			GUI.color = Color.Lerp(m_aoColors[iIndex],m_aoColors[(iIndex+1)%m_aoColors.Length],fade/m_fFadeInterval-iIndex);
 			Rect r = new Rect(0,0,Screen.width,Screen.height);
 			GUI.DrawTexture(r, m_oTexture);
 			

@@ -111,6 +111,7 @@ public class GUIAnimator : MonoBehaviour
             if (m_oCurrentAnimation.m_bLoops)
             {
                 m_fTimer -= fDuration;
+                _fTime -= fDuration;
             }
             // play another animation at the end
             else
@@ -119,6 +120,7 @@ public class GUIAnimator : MonoBehaviour
                 {
                     m_oCurrentAnimation = m_aoAnimations[m_oCurrentAnimation.m_sPlayAtEnd];
                     m_fTimer -= fDuration;
+                    _fTime -= fDuration;
                     fDuration = m_oCurrentAnimation.m_fDuration;
                 }
             }

@@ -193,7 +193,10 @@ public class GUIElement : MonoBehaviour
     //
     public void changeElement(GUIElement _oElement)
     {
-        m_oSelectedElement.play("onUnselect");
+        if (m_oSelectedElement != null)
+        {
+            m_oSelectedElement.play("onUnselect");
+        }
         m_oSelectedElement = _oElement;
         m_oSelectedElement.play("onSelect");
 
@@ -301,7 +304,7 @@ public class GUIElement : MonoBehaviour
                     {
                         vPlayerWorldPosition = sLines.toVector3xy(InControl.InputManager.ActiveDevice.DPadVector);
                     }
-                    getCamera().transform.TransformDirection(vPlayerWorldPosition);
+                    vPlayerWorldPosition = getCamera().transform.TransformDirection(vPlayerWorldPosition);
 
                     if (Vector3.Distance(vElementWorldPosition, transform.position) < fAutoChangeRadius && Vector3.Angle(vElementWorldPosition - transform.position, vPlayerWorldPosition) < fAutoChangeAngle)
                     {

@@ -60,6 +60,7 @@ public class GUIEventHolder : MonoBehaviour
                 {
                     m_aoPairs[j].m_oEvent.play(m_oElement);
                     m_bEventPlayed = true;
+                    break;
                 }
             }
         }

@@ -46,17 +46,23 @@ public class MyInputManager : MonoBehaviour
 		return getTriggerValue(_iIndex, _sButton) >= m_fAxisPressed;
 	}
 
+	// the trigger's value when backupInfo last ran
+	private static float getLastTriggerValue(int _iIndex, string _sButton)
+	{
+		return _sButton == "RT" ? m_aoLastInfos[_iIndex - 1].RT : m_aoLastInfos[_iIndex - 1].LT;
+	}
+
 	public static bool getTriggerDown(int _iIndex, string _sButton)
 	{
-		return (m_aoLastInfos[_iIndex - 1].LT < m_fAxisPressed) && getTriggerValue(_iIndex, _sButton) >= m_fAxisPressed;
+		return (getLastTriggerValue(_iIndex, _sButton) < m_fAxisPressed) && getTriggerValue(_iIndex, _sButton) >= m_fAxisPressed;
 	}
 
 	public static bool getTriggerDown(string _sButton)
 	{
-		return (m_aoLastInfos[0].LT < m_fAxisPressed && getTriggerValue(1, _sButton) >= m_fAxisPressed)
-			|| (m_aoLastInfos[1].LT < m_fAxisPressed && getTriggerValue(2, _sButton) >= m_fAxisPressed)
-			|| (m_aoLastInfos[2].LT < m_fAxisPressed && getTriggerValue(3, _sButton) >= m_fAxisPressed)
-			|| (m_aoLastInfos[3].LT < m_fAxisPressed && getTriggerValue(4, _sButton) >= m_fAxisPressed);
+		return (getLastTriggerValue(1, _sButton) < m_fAxisPressed && getTriggerValue(1, _sButton) >= m_fAxisPressed)
+			|| (getLastTriggerValue(2, _sButton) < m_fAxisPressed && getTriggerValue(2, _sButton) >= m_fAxisPressed)
+			|| (getLastTriggerValue(3, _sButton) < m_fAxisPressed && getTriggerValue(3, _sButton) >= m_fAxisPressed)
+			|| (getLastTriggerValue(4, _sButton) < m_fAxisPressed && getTriggerValue(4, _sButton) >= m_fAxisPressed);
 	}
 
 	public static Vector3 getStickV3(int _iIndex, bool _bLeft)

@@ -107,7 +107,7 @@ public class TouchButton : MonoBehaviour
 				}
 				break;
 			}
-			else if (aoTouches[i].phase == TouchPhase.Began
+			else if (m_iFingerID == -1 && aoTouches[i].phase == TouchPhase.Began
 				&& m_oStartRect.Contains(aoTouches[i].position))
 			{
 				m_iFingerID = aoTouches[i].fingerId;
@@ -129,30 +129,33 @@ public class TouchButton : MonoBehaviour
 		if (!m_bEnabled)
 			return;
 
+		// the alpha moves once a frame, at the repaint
+		float fDeltaTime = Event.current.type == EventType.Repaint ? Time.deltaTime : 0f;
 		if (m_iFingerID != -1)
 		{
-			m_fAlphaAmount += m_fAlphaSpeed * Time.deltaTime;
+			m_fAlphaAmount += m_fAlphaSpeed * fDeltaTime;
 
 			if (m_fAlphaAmount > 1.0f)
 				m_fAlphaAmount = 1.0f;
-
-			Color oOldColor = GUI.color;
-
-			Color oNewColor = Color.white;
-			oNewColor.a = m_fAlphaAmount;
-			GUI.color = oNewColor;
-
-			GUI.DrawTexture(new Rect(m_vButtonCenter.x - m_fButtonDrawRadius, Screen.height - (m_vButtonCenter.y + m_fButtonDrawRadius), m_fButtonDrawRadius * 2.0f, m_fButtonDrawRadius * 2.0f), texture);
-
-			GUI.color = oOldColor;
 		}
 		else
 		{
-			m_fAlphaAmount -= m_fAlphaSpeed * Time.deltaTime;
+			m_fAlphaAmount -= m_fAlphaSpeed * fDeltaTime;
 
 			if (m_fAlphaAmount < 0.0f)
 				m_fAlphaAmount = 0.0f;
 		}
+
+		// drawn while it fades out too
+		Color oOldColor = GUI.color;
+
+		Color oNewColor = Color.white;
+		oNewColor.a = m_fAlphaAmount;
+		GUI.color = oNewColor;
+
+		GUI.DrawTexture(new Rect(m_vButtonCenter.x - m_fButtonDrawRadius, Screen.height - (m_vButtonCenter.y + m_fButtonDrawRadius), m_fButtonDrawRadius * 2.0f, m_fButtonDrawRadius * 2.0f), texture);
+
+		GUI.color = oOldColor;
 	}
 
 	void OnDrawGizmos()

@@ -185,7 +185,7 @@ public class StatsHelper {
 		SaveData l_oSaveData = DataManager.Instance.savedData;
 		int l_iRet = 0;
 		
-		for (int i=1; i<5; ++i) {
+		for (int i=1; i<=5; ++i) {
 			if (l_oSaveData.m_aoSinglePlayerLevels[i*15-1].completed) {
 				l_iRet = i;
 			}
