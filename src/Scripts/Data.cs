@@ -466,7 +466,6 @@ public static class UnityUtils {
         vFrom = new Vector3(_oRect.x + _oRect.width, _oRect.y, 1f);
         vTo = new Vector3(_oRect.x + _oRect.width, _oRect.y + _oRect.height, 1f);
         Gizmos.DrawLine(oCamera.ScreenToWorldPoint(vFrom), oCamera.ScreenToWorldPoint(vTo));
-        Gizmos.DrawLine(Vector3.zero, new Vector3(0f, 100000f, 0f));
     }
 
     public static Vector3 slerpUnclamped(Vector3 _vFrom, Vector3 _vTo, float _fValue) {
@@ -519,7 +518,7 @@ public static class UnityUtils {
 
     public static bool isPointVisible(this Camera _oCamera, Vector3 _vPoint) {
         _vPoint = _oCamera.WorldToViewportPoint(_vPoint);
-        return _vPoint.x >= 0f && _vPoint.x <= 1f && _vPoint.y >= 0f && _vPoint.y <= 1f;
+        return _vPoint.z > 0f && _vPoint.x >= 0f && _vPoint.x <= 1f && _vPoint.y >= 0f && _vPoint.y <= 1f;
     }
 
     public static GameObject findChild(this GameObject _o, string _sName) {
@@ -547,12 +546,12 @@ public static class UnityUtils {
 
     public static string toChronoFormat(this float _fTime, string _sDecimalFormat, string _sSeparator = ":") {
         string sResult = string.Empty;
-        if (_fTime > 3600f) {
+        if (_fTime >= 3600f) {
             int iHours = (int)(_fTime / 3600f);
             sResult = sResult + iHours.ToString() + "h" + _sSeparator;
             _fTime %= 3600f;
         }
-        if (_fTime > 60f) {
+        if (_fTime >= 60f) {
             int iMinutes = (int)(_fTime / 60f);
             sResult = sResult + iMinutes.ToString() + "m" + _sSeparator;
             _fTime %= 60f;

@@ -1,9 +1,10 @@
 using System.Globalization;
+using UnityEngine;
 using Xunit;
 
 public class UnityUtilsTests
 {
-	// hours and minutes only when over an hour / a minute, each followed by the separator
+	// hours and minutes only from an hour / a minute on, each followed by the separator
 	[Theory]
 	[InlineData(5.5f, " ", "5.50s")]
 	[InlineData(125.5f, " ", "2m 5.50s")]
@@ -26,5 +27,16 @@ public class UnityUtilsTests
 	public void separateWords(string _sName, string _sExpected)
 	{
 		Assert.Equal(_sExpected, _sName.separateWords(true, true));
+	}
+
+	// a point is visible only in front of the camera, inside its view
+	[Fact]
+	public void pointVisible()
+	{
+		Engine.Reset();
+		Camera oCamera = new GameObject("camera").AddComponent<Camera>();
+		Assert.True(oCamera.isPointVisible(new Vector3(0f, 0f, 10f)));
+		Assert.False(oCamera.isPointVisible(new Vector3(0f, 0f, -10f)));
+		Assert.False(oCamera.isPointVisible(new Vector3(20f, 0f, 10f)));
 	}
 }
