@@ -76,8 +76,11 @@ public class DataManager : MonoBehaviour
         VersionDeserializationBinder oBinder = new VersionDeserializationBinder();
 		BinaryFormatter oBinFormatter = new BinaryFormatter() { Binder = oBinder };
 		
-		oBinFormatter.Serialize( oStream, savedData );
-		oStream.Close();
+		try {
+			oBinFormatter.Serialize( oStream, savedData );
+		} finally {
+			oStream.Close();
+		}
     }
 	
 	public void load()
@@ -96,8 +99,11 @@ public class DataManager : MonoBehaviour
 			BinaryFormatter oBinFormatter = new BinaryFormatter();
 			oBinFormatter.Binder = oBinder;
 			
-			savedData = (SaveData)oBinFormatter.Deserialize( oStream );
-			oStream.Close();
+			try {
+				savedData = (SaveData)oBinFormatter.Deserialize( oStream );
+			} finally {
+				oStream.Close();
+			}
 
 		} else {
 			savedData = new SaveData(); //Ok, create a new one!
