@@ -466,6 +466,7 @@ public static class UnityUtils {
         vFrom = new Vector3(_oRect.x + _oRect.width, _oRect.y, 1f);
         vTo = new Vector3(_oRect.x + _oRect.width, _oRect.y + _oRect.height, 1f);
         Gizmos.DrawLine(oCamera.ScreenToWorldPoint(vFrom), oCamera.ScreenToWorldPoint(vTo));
+        Gizmos.DrawLine(Vector3.zero, new Vector3(0f, 100000f, 0f));
     }
 
     public static Vector3 slerpUnclamped(Vector3 _vFrom, Vector3 _vTo, float _fValue) {
