@@ -187,7 +187,8 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
+		// as Unity, a missing mesh throws
+		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { if (mesh == null) throw new ArgumentNullException("mesh"); }
 	}
 
 	public static class Resources

@@ -101,6 +101,23 @@ public class LevelJobTests
 		}
 	}
 
+	// job 9: the overview's end sets the enemies at the countdown's time: one watching the other way faces as its sweep does
+	[Fact]
+	public void levelIntro_theOverviewsEndSetsAnInvertedWatch_asItsSweep()
+	{
+		using (TestGame oGame = withSave(null)) {
+			toLevel(oGame, 1);
+			Enemy oRobot = find<Enemy>("robotStatic");
+			oRobot.watchAngle = 30f;
+			oRobot.m_bInvertedWatch = true;
+			Enemy oInverted = ((GameObject)GameObject.Instantiate(oRobot.gameObject)).GetComponent<Enemy>();
+			EnemyManager.Instance.initialize();
+			Assert.Contains("scene 2: StatePlay", until(oGame, "StatePlay"));
+			Assert.InRange(oRobot.transform.forward.x, 0.3f, 1f);
+			Assert.Equal(-oRobot.transform.forward.x, oInverted.transform.forward.x, 3);
+		}
+	}
+
 	// job 10
 	[Fact]
 	public void play_walksChangesColoursCamouflagesShowsTheHud_andTheEndPadCompletesTheLevel()
@@ -178,6 +195,20 @@ public class LevelJobTests
 			Assert.Contains("scene 2: StateSpotted", sOut);
 			Assert.Equal(Enumerable.Range(0, 6).Select(i => i == (int)_iCinematic ? 1 : 0), aoCinematics.Select(o => o.GetInteger("state")));
 			Assert.Equal((1, 1), (saved.m_iTimesSpotted, saved.m_aoSinglePlayerLevels[0].spotted));
+		}
+	}
+
+	// job 12: the cones are drawn each frame, this level's without borders and one of no angle beside the camera, which still spots
+	[Fact]
+	public void spotted_byTheCamera_besideAConeOfNoAngle()
+	{
+		using (TestGame oGame = playing()) {
+			SightCone oLine = new GameObject("line").AddComponent<SightCone>();
+			oLine.transform.parent = GameObject.Find("securityCamerasManager").transform;
+			oLine.sightAngle = 0f;
+			LevelManager.Instance.initializeSecurityCameras();
+			Assert.Contains("scene 2: StateSpotted", walk(oGame, "hold Right 5.5|hold Down 1.5|press 9") + until(oGame, "StateSpotted", 3f));
+			Assert.Equal(1, CinematicManager.Instance.m_aoCinematics[(int)eCinematic.SpottedCameras].GetInteger("state"));
 		}
 	}
 
@@ -453,6 +484,17 @@ public class LevelJobTests
 				if (Mathf.Abs(fPhase % 2f - 1f) < 0.9f) Assert.Equal(fPhase < 2f ? eColor.Green : eColor.Blue, oTimeline.m_iColor);
 				oGame.run("wait 0.5");
 			}
+		}
+	}
+
+	// job 22: a carried item keeps its name, though it ends in letters of "(Clone)": the console's switch finds it
+	[Fact]
+	public void switches_theConsoleTakesAKeyNamedEndingInLettersOfClone()
+	{
+		using (TestGame oGame = playing()) {
+			find<PickableItem>("keyPickable").m_oPrefab.name = "keycardBlue";
+			oGame.run("hold Right 8.125", "hold Down 1", "hold Right 1.875", "hold Left 0.375");
+			Assert.Equal("consoleScreenOn", find<MeshRenderer>("console").sharedMaterials[1].name);
 		}
 	}
 

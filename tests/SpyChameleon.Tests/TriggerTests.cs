@@ -55,6 +55,8 @@ public class TriggerTests
 		oTrigger.playEvents(oRat);
 		Assert.Equal(3, oCounter.m_iCalls);
 		Assert.Same(oRat, oCounter.m_oLast);
+		oTrigger.manualTrigger();	// as a call of another trigger's event: no collider
+		Assert.Equal(4, oCounter.m_iCalls);
 	}
 
 	// rollbackable triggers hand their events' rollbacks and their own rollback events to the checkpoint manager:

@@ -71,7 +71,7 @@ public class Enemy : MonoBehaviour {
 	{
 		m_fTimeWatching = _fTime;
 		
-		float fAngle	= Mathf.Sin(m_fTimeWatching * watchSpeed) * watchAngle;
+		float fAngle	= Mathf.Sin(m_fTimeWatching * watchSpeed) * watchAngle * m_fWatchMultiplier;
 		Vector3 newDir	= Quaternion.AngleAxis(fAngle, Vector3.up) * direction;
 		
 		transform.LookAt( transform.position + newDir, Vector3.up );

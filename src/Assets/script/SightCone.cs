@@ -305,10 +305,11 @@ public class SightCone : MonoBehaviour {
 	
 	public void render()
 	{
-		if(!gameObject.activeSelf ) return;
+		if(!gameObject.activeSelf || UnityUtils.approximately( sightAngle,0.0f)) return;
 		
 		//	Draw method from EntityRenderer
 		Graphics.DrawMesh( m_oMesh, transform.localToWorldMatrix, m_oMat, 0 );
+		if(!hasBorders) return;
 		Graphics.DrawMesh( m_oBorderMesh1, transform.localToWorldMatrix, m_oBorderMat, 0 );
 		Graphics.DrawMesh( m_oBorderMesh2, transform.localToWorldMatrix, m_oBorderMat, 0 );
 	}

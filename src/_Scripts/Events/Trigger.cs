@@ -34,7 +34,7 @@ public class Trigger : MonoBehaviour
 	{
         for (int i = 0; i < m_aoEvents.Length; i++)
             DebugUtils.assert(!(m_aoEvents[i] == null), 
-                "Event " + i + " of " + collider.name + " is null.");
+                "Event " + i + " of " + name + " is null.");
 		
 
         if ((string.IsNullOrEmpty(m_sTag) || collider.tag == m_sTag) && (!m_bOneShot || (m_bOneShot && m_iPlayTimes == 0)))

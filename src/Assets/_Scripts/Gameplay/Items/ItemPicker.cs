@@ -65,7 +65,7 @@ public class ItemPicker : MonoBehaviour
 		else
 		{
 			GameObject oNewItem = (GameObject)Instantiate(_oItem);
-			oNewItem.name = oNewItem.name.TrimEnd("(Clone)".ToCharArray());
+			oNewItem.name = _oItem.name;
 			m_aiItems.Add(oNewItem);
 
 			if (m_oCurrentItem != null)
