@@ -119,7 +119,7 @@ public class Player : MonoBehaviour
         m_fCamouflageRayIncrement = 1/(float)m_iCamouflageTestRays;
 		m_fStepTimer = 0;
 
-		transform.LookAt( LevelManager.Instance.m_oStart.forward );
+		transform.LookAt( transform.position + LevelManager.Instance.m_oStart.forward );
         updateOrientationToCamera();
         playAnim( ePlayerAnimations.Idle );
 	}
@@ -620,6 +620,7 @@ public class Player : MonoBehaviour
     {
         if( m_bCheckpointInBox ) {
             m_oBoxToHide = m_oCheckpointBox;
+            m_oBoxAnimator = UnityUtils.getComponentInHierarchySmartly<Animator>( m_oBoxToHide );
             changeState( ePlayerState.HiddenInBox );
             UnityUtils.makeVisible( gameObject, false );
             m_oAnimator.SetInteger( "state", (int)ePlayerAnimations.Didle  );
@@ -657,7 +658,7 @@ public class Player : MonoBehaviour
 	void OnTriggerStay( Collider collider ) //Use Exit and stay because if the thing stays there the player will change animations for a sec anyway
 	{
         string sName = collider.gameObject.name;
-        if( sName=="pushZone" ) {
+        if( sName=="pushZone" && m_iState!=ePlayerState.ToHideInBox && m_iState!=ePlayerState.ToNormal ) { //Not while jumping into or out of a box
 
 			m_vPushDirection = collider.gameObject.transform.forward;
 
@@ -688,7 +689,7 @@ public class Player : MonoBehaviour
         string sName = collider.gameObject.name;
         if( sName=="buttonTrigger") {
             m_oAnimator.SetInteger( "OnButton", (int)0 ); //Only one type
-        } else if( sName=="pushZone" ) {
+        } else if( sName=="pushZone" && m_iState!=ePlayerState.ToHideInBox && m_iState!=ePlayerState.ToNormal ) {
             if( m_oBoxToHide==null) {
                 playAnim( ePlayerAnimations.Moving );
                 changeState( ePlayerState.Normal ); //in case I was moving before

@@ -125,7 +125,8 @@ public class EnemyManager : MonoBehaviour {
 						float fConeAngle		= m_aoEnemies[i].getCone().sightAngle * 0.5f;
 						float fPlayerNearness	= 2.0f * (Mathf.Sin( fConeAngle * Mathf.Deg2Rad) * fPlayerDist );
 						
-						m_fSpottedTimer+=Time.deltaTime;
+						if(!bSpotted)	// once a frame, however many enemies see the player
+							m_fSpottedTimer+=Time.deltaTime;
 						
 						bSpotted =true;
 						

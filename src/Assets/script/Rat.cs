@@ -272,6 +272,8 @@ public class Rat : Enemy {
 	{
 		if(m_bMutated)
 		{
+			m_iState	= eRatState.Rat;
+			
 			loadRatPercentage();
 		}
 		else
@@ -280,8 +282,8 @@ public class Rat : Enemy {
 			
 			base.setAtTime( _fTime );
 		}
-		m_oMouseAnimator.SetInteger("state", 1);
-		m_oRatAnimator.SetInteger("state", 0);
+		m_oMouseAnimator.SetInteger("state", m_bMutated? 0 : 1);
+		m_oRatAnimator.SetInteger("state", m_bMutated? 1 : 0);
 	}
 	
 	public override void initialize()

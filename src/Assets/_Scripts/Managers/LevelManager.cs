@@ -100,7 +100,7 @@ public class LevelManager
 
 	public bool isCollectiblePicked(int i)
 	{
-		return (i <= m_iCollectibles && (GameObject.Find("medalPickable_" + (i + 1)) == null));
+		return (i < m_iCollectibles && (GameObject.Find("medalPickable_" + (i + 1)) == null));
 	}
 
 	public void resetSecurityCameras()
