@@ -45,7 +45,7 @@ public static class GameHost
 			Input.SetButtonKeys("Start_" + i, (KeyCode)Enum.Parse(typeof(KeyCode), "Joystick" + i + "Button7"));
 		}
 		Engine.RegisterScene(0, MenuScenes.logo);
-		Engine.RegisterScene(1, MenuScenes.menu);
+		Engine.RegisterScene(Scenes.m_iMenuIndex, MenuScenes.menu);
 		for (int i = 2; i <= 76; i++) {
 			int iBuildIndex = i;
 			Engine.RegisterScene(iBuildIndex, () => LevelScene.build(iBuildIndex));

@@ -189,8 +189,8 @@ public static class MenuScenes
 		GUIElement oWorld = Common.group("world" + (_iWorld + 1), _tDirector, new Vector3(2f * PAGE + _iWorld * PAGE, 0f, 0f));
 		page(oWorld, "world" + (_iWorld + 1) + "Camera");
 		Transform tWorld = oWorld.transform;
-		for (int i = 0; i < 15; i++) {
-			int iLevel = _iWorld * 15 + i + 1;
+		for (int i = 0; i < Scenes.m_iLevelsPerWorld; i++) {
+			int iLevel = _iWorld * Scenes.m_iLevelsPerWorld + i + 1;
 			GUIElement oLevel = Common.element(iLevel.ToString(), tWorld, new Vector3(-4f + (i % 5) * 2f, 1.5f - (i / 5) * 1.5f, 0f));
 			Build.text("number", oLevel.transform);
 			if (i == 14) Build.text("beatLevelsToUnlock", oLevel.transform).transform.localPosition = new Vector3(0f, -0.4f, 0f);

@@ -22,14 +22,14 @@ public class SaveData : ISerializable
 	/* constructors */
 	public SaveData()
 	{		
-		for (int i=0; i<75; i++) {
+		for (int i=0; i<Scenes.m_iLevels; i++) {
 			m_aoSinglePlayerLevels[i] = new SaveDataLevel();
 		}
 	}
 	
 	public SaveData( SerializationInfo info, StreamingContext ctxt ) 
 	{	
-		for (int i=0; i<75; i++) {
+		for (int i=0; i<Scenes.m_iLevels; i++) {
 			m_aoSinglePlayerLevels[i] = new SaveDataLevel();
 		}
 		
@@ -56,7 +56,7 @@ public class SaveData : ISerializable
 		m_iColorChanges = (int)info.GetValue( "colorChanges", typeof(int));
 		m_iBoxesUsed = (int)info.GetValue( "boxesUsed", typeof(int));
 		
-		for (int i=0; i<75; i++) {
+		for (int i=0; i<Scenes.m_iLevels; i++) {
 			string si = i.ToString();
 			
 			m_aoSinglePlayerLevels[i].completed = (bool)info.GetValue( "completed_" + si, typeof(bool));
@@ -92,12 +92,12 @@ public class SaveData : ISerializable
 	public int m_iBoxesUsed;
 	
 	/* single player */
-	public SaveDataLevel[] m_aoSinglePlayerLevels = new SaveDataLevel[75];
+	public SaveDataLevel[] m_aoSinglePlayerLevels = new SaveDataLevel[Scenes.m_iLevels];
 		
 	/* methods */
 	public void completeAll()
 	{
-		for (int i=0; i<75; i++) {
+		for (int i=0; i<Scenes.m_iLevels; i++) {
 			m_aoSinglePlayerLevels[i].completed = true;
 			m_aoSinglePlayerLevels[i].time = 100;
 		}	
@@ -124,7 +124,7 @@ public class SaveData : ISerializable
 		info.AddValue( "colorChanges", m_iColorChanges );
 		info.AddValue( "boxesUsed", m_iBoxesUsed );
 		
-		for (int i=0; i<75; i++) {
+		for (int i=0; i<Scenes.m_iLevels; i++) {
 			string si = i.ToString();
 			
 			info.AddValue( "completed_" + si, m_aoSinglePlayerLevels[i].completed );

@@ -16,7 +16,7 @@ public class StatsHelper {
 		_sStats += UnityUtils.toChronoFormat (l_oSaveData.m_fTotalGameTime, "n2", " ")+"\n";
 		
 		_sTitles += "Best complete run\n";
-		if (totalCompletedLevels ()==75) {
+		if (totalCompletedLevels ()==Scenes.m_iLevels) {
 			_sStats += UnityUtils.toChronoFormat (totalTime (), "n2", " ")+"\n";
 		}
 		else {
@@ -69,7 +69,7 @@ public class StatsHelper {
 		_iLevel = -1;
 		_iRecord = 0;
 		
-		for (int i=0; i<75; ++i) {
+		for (int i=0; i<Scenes.m_iLevels; ++i) {
 			if (l_oSaveData.m_aoSinglePlayerLevels[i].spotted > _iRecord) {
 				_iLevel = i+1;
 				_iRecord = l_oSaveData.m_aoSinglePlayerLevels[i].spotted;
@@ -82,23 +82,23 @@ public class StatsHelper {
 	public static int totalStars () {
 		SaveData l_oSaveData = DataManager.Instance.savedData;
 		FixedData l_oFixedData = DataManager.Instance.fixedData;
-		int l_iTotalTimeBeats = 0;
+		int l_iTotalStars = 0;
 		
-		for (int i=0; i<75; ++i) {
+		for (int i=0; i<Scenes.m_iLevels; ++i) {
 			if (l_oSaveData.m_aoSinglePlayerLevels[i].time <= l_oFixedData.m_aoLevelInfos[i].m_fTimeToBeat) {
-				++l_iTotalTimeBeats;
+				++l_iTotalStars;
 			}
 			
 			if (l_oSaveData.m_aoSinglePlayerLevels[i].miniCollectibles) {
-				++l_iTotalTimeBeats;
+				++l_iTotalStars;
 			}
 			
 			if (l_oSaveData.m_aoSinglePlayerLevels[i].collectibles) {
-				++l_iTotalTimeBeats;
+				++l_iTotalStars;
 			}
 		}
 		
-		return l_iTotalTimeBeats;
+		return l_iTotalStars;
 	}
 	
 	public static bool isLevelCompleted (int _iOneIndexLevel) {
@@ -109,7 +109,7 @@ public class StatsHelper {
 		SaveData l_oSaveData = DataManager.Instance.savedData;
 		int l_iTotalCompletedLevels = 0;
 		
-		for (int i=0; i<75; ++i) {
+		for (int i=0; i<Scenes.m_iLevels; ++i) {
 			if (l_oSaveData.m_aoSinglePlayerLevels[i].completed) {
 				++l_iTotalCompletedLevels;
 			}
@@ -120,8 +120,8 @@ public class StatsHelper {
 		
 	public static int completedLevelsAtWorld (int _iZeroIndexWorld) {
 		SaveData l_oSaveData = DataManager.Instance.savedData;
-		int l_iStart = _iZeroIndexWorld * 15;
-		int l_iFinish = l_iStart + 15;
+		int l_iStart = _iZeroIndexWorld * Scenes.m_iLevelsPerWorld;
+		int l_iFinish = l_iStart + Scenes.m_iLevelsPerWorld;
 		int l_iTotalCompletedLevels = 0;
 		
 		for (int i=l_iStart; i<l_iFinish; ++i) {
@@ -135,8 +135,8 @@ public class StatsHelper {
 	
 	public static int completedFliesAtWorld (int _iZeroIndexWorld) {
 		SaveData l_oSaveData = DataManager.Instance.savedData;
-		int l_iStart = _iZeroIndexWorld * 15;
-		int l_iFinish = l_iStart + 15;
+		int l_iStart = _iZeroIndexWorld * Scenes.m_iLevelsPerWorld;
+		int l_iFinish = l_iStart + Scenes.m_iLevelsPerWorld;
 		int l_iTotalCompletedLevels = 0;
 		
 		for (int i=l_iStart; i<l_iFinish; ++i) {
@@ -152,8 +152,8 @@ public class StatsHelper {
 		SaveData l_oSaveData = DataManager.Instance.savedData;
 		FixedData l_oFixedData = DataManager.Instance.fixedData;
 		
-		int l_iStart = _iZeroIndexWorld * 15;
-		int l_iFinish = l_iStart + 15;
+		int l_iStart = _iZeroIndexWorld * Scenes.m_iLevelsPerWorld;
+		int l_iFinish = l_iStart + Scenes.m_iLevelsPerWorld;
 		int l_iTotalCompletedLevels = 0;
 	
 		for (int i=l_iStart; i<l_iFinish; ++i) {
@@ -172,7 +172,7 @@ public class StatsHelper {
 		SaveData l_oSaveData = DataManager.Instance.savedData;
 		int l_iRet = 0;
 		
-		for (int i=0; i<75; ++i) {
+		for (int i=0; i<Scenes.m_iLevels; ++i) {
 			if (l_oSaveData.m_aoSinglePlayerLevels[i].completed) {
 				l_iRet = i;
 			}
@@ -186,7 +186,7 @@ public class StatsHelper {
 		int l_iRet = 0;
 		
 		for (int i=1; i<=5; ++i) {
-			if (l_oSaveData.m_aoSinglePlayerLevels[i*15-1].completed) {
+			if (l_oSaveData.m_aoSinglePlayerLevels[i*Scenes.m_iLevelsPerWorld-1].completed) {
 				l_iRet = i;
 			}
 		}
@@ -200,7 +200,7 @@ public class StatsHelper {
 		FixedData l_oFixedData = DataManager.Instance.fixedData;
 		int l_iTotalCollected = 0;
 		
-		for (int i=0; i<75; ++i) {
+		for (int i=0; i<Scenes.m_iLevels; ++i) {
 			if (_bLadybugs ? l_oSaveData.m_aoSinglePlayerLevels[i].collectibles : l_oSaveData.m_aoSinglePlayerLevels[i].miniCollectibles) {
 				++l_iTotalCollected;
 			}
@@ -217,7 +217,7 @@ public class StatsHelper {
 		FixedData l_oFixedData = DataManager.Instance.fixedData;
 		int l_iTotalTimeBeats = 0;
 		
-		for (int i=0; i<75; ++i) {
+		for (int i=0; i<Scenes.m_iLevels; ++i) {
 			if (l_oSaveData.m_aoSinglePlayerLevels[i].time < l_oFixedData.m_aoLevelInfos[i].m_fTimeToBeat) {
 				++l_iTotalTimeBeats;
 			}
@@ -231,7 +231,7 @@ public class StatsHelper {
 		FixedData l_oFixedData = DataManager.Instance.fixedData;
 		int l_iTotalSpeedRuns = 0;
 		
-		for (int i=0; i<75; ++i) {
+		for (int i=0; i<Scenes.m_iLevels; ++i) {
 			if (l_oSaveData.m_aoSinglePlayerLevels[i].time < l_oFixedData.m_aoLevelInfos[i].m_fSpeedRunTime) {
 				++l_iTotalSpeedRuns;
 			}
@@ -244,7 +244,7 @@ public class StatsHelper {
 		SaveData l_oSaveData = DataManager.Instance.savedData;
 		float l_fTotalTime = 0;
 		
-		for (int i=0; i<75; ++i) {
+		for (int i=0; i<Scenes.m_iLevels; ++i) {
 			l_fTotalTime += l_oSaveData.m_aoSinglePlayerLevels[i].time;
 		}
 	
@@ -265,23 +265,23 @@ public class StatsHelper {
 			AchievementManager.Instance.achieve(eAchievement.CompleteLevels5);
 		}
 		
-		if (fullCompletedLevelsAtWorld(0)==15) {
+		if (fullCompletedLevelsAtWorld(0)==Scenes.m_iLevelsPerWorld) {
 			AchievementManager.Instance.achieve(eAchievement.CompleteWorld1);
 		}
 		
-		if (fullCompletedLevelsAtWorld(1)==15) {
+		if (fullCompletedLevelsAtWorld(1)==Scenes.m_iLevelsPerWorld) {
 			AchievementManager.Instance.achieve(eAchievement.CompleteWorld2);
 		}
 		
-		if (fullCompletedLevelsAtWorld(2)==15) {
+		if (fullCompletedLevelsAtWorld(2)==Scenes.m_iLevelsPerWorld) {
 			AchievementManager.Instance.achieve(eAchievement.CompleteWorld3);
 		}
 		
-		if (fullCompletedLevelsAtWorld(3)==15) {
+		if (fullCompletedLevelsAtWorld(3)==Scenes.m_iLevelsPerWorld) {
 			AchievementManager.Instance.achieve(eAchievement.CompleteWorld4);
 		}
 		
-		if (fullCompletedLevelsAtWorld(4)==15) {
+		if (fullCompletedLevelsAtWorld(4)==Scenes.m_iLevelsPerWorld) {
 			AchievementManager.Instance.achieve(eAchievement.CompleteWorld5);
 		}
 		
@@ -339,7 +339,7 @@ public class StatsHelper {
 			AchievementManager.Instance.achieve(eAchievement.Time75);
 		}
 		
-		if (l_iTotalCompletedLevels==75) {
+		if (l_iTotalCompletedLevels==Scenes.m_iLevels) {
 			
 			float l_fTotalTime = totalTime();
 			
@@ -356,10 +356,10 @@ public class StatsHelper {
 			AchievementManager.Instance.achieve(eAchievement.CaloriesBalance);
 		}
 		
-		if (l_iTotalCompletedLevels ==75
-		    && l_iTotalAllCollectedFlies ==75
-		    && l_iTotalAllCollectedLevels==75
-		    && l_iTotalTimeBeats ==75) {
+		if (l_iTotalCompletedLevels ==Scenes.m_iLevels
+		    && l_iTotalAllCollectedFlies ==Scenes.m_iLevels
+		    && l_iTotalAllCollectedLevels==Scenes.m_iLevels
+		    && l_iTotalTimeBeats ==Scenes.m_iLevels) {
 			AchievementManager.Instance.achieve(eAchievement.RGBAgent);
 		}
 	}
@@ -389,7 +389,7 @@ public class StatsHelper {
 		_iFlies = 0;
 		_iLadybugs = 0;
 		
-		for (int l_iLevel=0; l_iLevel<75; ++l_iLevel) {
+		for (int l_iLevel=0; l_iLevel<Scenes.m_iLevels; ++l_iLevel) {
 			_iFlies += l_oSaveData.m_aoSinglePlayerLevels[l_iLevel].miniFlies;
 			_iLadybugs += l_oSaveData.m_aoSinglePlayerLevels[l_iLevel].ladybugs;
 		}

@@ -176,11 +176,11 @@ public class LevelInfo
 [Serializable]
 public class FixedData
 {
-    public LevelInfo[] m_aoLevelInfos = new LevelInfo[ 75 ];
+    public LevelInfo[] m_aoLevelInfos = new LevelInfo[ Scenes.m_iLevels ];
 
 	public FixedData()
 	{
-		for( int i=0; i<75; i++ ) {
+		for( int i=0; i<Scenes.m_iLevels; i++ ) {
 			m_aoLevelInfos[ i ] = new LevelInfo();
 		}
 	}

@@ -69,7 +69,7 @@ public class StatePlay : GameState {
 		m_bInPlay = false;
 
 		int iIndex = Scenes.getZeroIndexLevel(Application.loadedLevel);
-		 if (iIndex < 0 || iIndex >= 75) { // prevent error when I am in the main menu
+		 if (iIndex < 0 || iIndex >= Scenes.m_iLevels) { // prevent error when I am in the main menu
 			return; 
 		}
 
@@ -278,7 +278,7 @@ public class StatePlay : GameState {
 	
 	public override void onGUI() {
 		int iIndex = Scenes.getZeroIndexLevel(Application.loadedLevel);
-		if (iIndex < 0 || iIndex >= 75) { // prevent the error when I am in the main menu
+		if (iIndex < 0 || iIndex >= Scenes.m_iLevels) { // prevent the error when I am in the main menu
 			return;
 		}
 
