@@ -299,14 +299,14 @@ public class GUIElement : MonoBehaviour
                 {
                     Vector3 vElementWorldPosition = aoElements[i].transform.position;
                     // Left vector or (D-Pad)
-                    Vector3 vPlayerWorldPosition = sLines.toVector3xy(InControl.InputManager.ActiveDevice.LeftStickVector);
-                    if (UnityUtils.isZero(vPlayerWorldPosition))
+                    Vector3 vInputWorldDirection = sLines.toVector3xy(InControl.InputManager.ActiveDevice.LeftStickVector);
+                    if (UnityUtils.isZero(vInputWorldDirection))
                     {
-                        vPlayerWorldPosition = sLines.toVector3xy(InControl.InputManager.ActiveDevice.DPadVector);
+                        vInputWorldDirection = sLines.toVector3xy(InControl.InputManager.ActiveDevice.DPadVector);
                     }
-                    vPlayerWorldPosition = getCamera().transform.TransformDirection(vPlayerWorldPosition);
+                    vInputWorldDirection = getCamera().transform.TransformDirection(vInputWorldDirection);
 
-                    if (Vector3.Distance(vElementWorldPosition, transform.position) < fAutoChangeRadius && Vector3.Angle(vElementWorldPosition - transform.position, vPlayerWorldPosition) < fAutoChangeAngle)
+                    if (Vector3.Distance(vElementWorldPosition, transform.position) < fAutoChangeRadius && Vector3.Angle(vElementWorldPosition - transform.position, vInputWorldDirection) < fAutoChangeAngle)
                     {
                         aoCandidates.Add(aoElements[i]);
                     }

@@ -86,10 +86,10 @@ public class StateLevelCompleted : GameState
 			if ( !GlobalData.Instance.m_bSpeedRunMode ) {			
 				if ( m_bPreviouslyCompleted ) {								
 					if ( !info.collectibles ) {
-						int n = GameObject.FindGameObjectsWithTag("collectible").Length;
-						info.collectibles = n == 0;
+						int remainingLadybugs = GameObject.FindGameObjectsWithTag("collectible").Length;
+						info.collectibles = remainingLadybugs == 0;
 						
-						int collected = StatePlay.Instance.m_iStartingLadybugs - n;
+						int collected = StatePlay.Instance.m_iStartingLadybugs - remainingLadybugs;
 						if ( collected > info.ladybugs ) {
 							info.ladybugs = collected;
 						}
@@ -99,10 +99,10 @@ public class StateLevelCompleted : GameState
 				}
 				
 				if ( !info.miniCollectibles ) { 
-					int numCollected = GameObject.FindGameObjectsWithTag("miniCollectible").Length;
-					info.miniCollectibles = numCollected == 0;
+					int remainingFlies = GameObject.FindGameObjectsWithTag("miniCollectible").Length;
+					info.miniCollectibles = remainingFlies == 0;
 					
-					int collected = StatePlay.Instance.m_iStartingFlies - numCollected;
+					int collected = StatePlay.Instance.m_iStartingFlies - remainingFlies;
 					if ( collected > info.miniFlies ) {
 						info.miniFlies = collected;
 					}
@@ -113,7 +113,7 @@ public class StateLevelCompleted : GameState
 			int currentLevel = Scenes.getOneIndexLevel(Application.loadedLevel);
 			
 			int zeroIndexWorld = Scenes.getZeroIndexWorldOfLevel(currentLevel-1);
-			int levelInWorld = currentLevel % 15;
+			int levelInWorld = currentLevel % Scenes.m_iLevelsPerWorld;
 		
 			int fliesComplete = StatsHelper.completedFliesAtWorld( zeroIndexWorld );
 						

@@ -125,7 +125,7 @@ public class StateMainMenu : GameState {
         int l_iCompletedLevels = StatsHelper.completedFliesAtWorld(l_iPreviousIndex);
 
         if (l_iCompletedLevels < 2) {
-            int l_iInitialLevel = 6 + ( l_iPreviousIndex * 15 );
+            int l_iInitialLevel = 6 + ( l_iPreviousIndex * Scenes.m_iLevelsPerWorld );
             for (int i = 0; i < 10; ++i) {
                 string l_sNumber = (i + l_iInitialLevel).ToString();
                 GameObject l_oLevel = GameObject.Find(l_sNumber);
@@ -137,7 +137,7 @@ public class StateMainMenu : GameState {
             m_b6Locked = true;
         }
         else if( l_iCompletedLevels < 6) {
-            int l_iInitialLevel = 11 + (l_iPreviousIndex * 15);
+            int l_iInitialLevel = 11 + (l_iPreviousIndex * Scenes.m_iLevelsPerWorld);
             for (int i = 0; i < 5; ++i) {
                 string l_sNumber = (i + l_iInitialLevel).ToString();
                 GameObject l_oLevel = GameObject.Find(l_sNumber);
@@ -149,19 +149,19 @@ public class StateMainMenu : GameState {
         }
 
         GameObject l_oWorld = GameObject.Find("world" + m_iWorldToSelect.ToString());
-        GameObject lockedSixty = UnityUtils.findChild(l_oWorld, "locked6");
-        lockedSixty.SetActive(m_b6Locked);
+        GameObject l_oLocked = UnityUtils.findChild(l_oWorld, "locked6");
+        l_oLocked.SetActive(m_b6Locked);
         if (m_b6Locked) {
-            TextMesh unlockText = UnityUtils.findChild(lockedSixty, "lockedText").GetComponent<TextMesh>();        
+            TextMesh unlockText = UnityUtils.findChild(l_oLocked, "lockedText").GetComponent<TextMesh>();        
             int l_iLevelsTo6 = (2 - l_iCompletedLevels);
             string message1 = "";
             message1 = l_iLevelsTo6 == 1 ? " more level to UNLOCK" : " more levels to UNLOCK";
             unlockText.text = l_iLevelsTo6.ToString() + message1;
         }
-        lockedSixty = UnityUtils.findChild(l_oWorld, "locked11");
-        lockedSixty.SetActive(m_b11Locked);
+        l_oLocked = UnityUtils.findChild(l_oWorld, "locked11");
+        l_oLocked.SetActive(m_b11Locked);
         if (m_b11Locked) {
-            TextMesh unlockText = UnityUtils.findChild(lockedSixty, "lockedText").GetComponent<TextMesh>();
+            TextMesh unlockText = UnityUtils.findChild(l_oLocked, "lockedText").GetComponent<TextMesh>();
             int l_iLevelsTo11 = (6 - l_iCompletedLevels);
             string message2 = "";
             message2 = l_iLevelsTo11 == 1 ? " more level to UNLOCK" : " more levels to UNLOCK";
@@ -225,9 +225,9 @@ public class StateMainMenu : GameState {
         m_iWorldToSelect = (l_iLastCompletedWorld == 5) ? 5 : (l_iLastCompletedWorld + 1);
         initializeLockedLevels();
 
-        for (int i = 0; i < 75; ++i) {
-            if( ((i + 1) % 15) == 1 ) {
-                int l_iWorldIndex = (i + 1) / 15;
+        for (int i = 0; i < Scenes.m_iLevels; ++i) {
+            if( ((i + 1) % Scenes.m_iLevelsPerWorld) == 1 ) {
+                int l_iWorldIndex = (i + 1) / Scenes.m_iLevelsPerWorld;
                 GUIElement l_oWorldGUIElement = UnityUtils.getComponentInChildren<GUIElement>(m_oMenuDirector.gameObject, "world" + (l_iWorldIndex + 1).ToString());
 
                 //Don't allow to enter next world if NOT levelCompleted
@@ -287,8 +287,8 @@ public class StateMainMenu : GameState {
                 }
             }
 
-            if ((i+1) % 15 == 0) {
-                int l_iPreviousWorld = ((i + 1) / 15) - 1;
+            if ((i+1) % Scenes.m_iLevelsPerWorld == 0) {
+                int l_iPreviousWorld = ((i + 1) / Scenes.m_iLevelsPerWorld) - 1;
                 int l_iLevelsCompleted = StatsHelper.completedLevelsAtWorld(l_iPreviousWorld);
                 int l_iRemainingLevels = 12 - l_iLevelsCompleted;
                 if (l_iRemainingLevels > 0 && !m_b11Locked) {
@@ -335,8 +335,8 @@ public class StateMainMenu : GameState {
 
     private void updateFSandRESoptions(int _iWidth, int _iHeight) {
         enableResolutionsOption(!m_oFSOption.m_bYes);
-        int l_iLenght = Screen.resolutions.Length;
-        if (Mathf.Abs(Screen.resolutions[l_iLenght-1].width - _iWidth) < 50 && Mathf.Abs(Screen.resolutions[l_iLenght-1].height - _iHeight) < 50) {
+        int l_iLength = Screen.resolutions.Length;
+        if (Mathf.Abs(Screen.resolutions[l_iLength-1].width - _iWidth) < 50 && Mathf.Abs(Screen.resolutions[l_iLength-1].height - _iHeight) < 50) {
             enableFullScreenOption(true);
         }
         else {
@@ -477,13 +477,13 @@ public class StateMainMenu : GameState {
                     GUIElement l_oIcon = l_oTouched.GetComponent<GUIElement>();
                     if (l_oIcon != null) {
                         string l_sNewElementTouched = l_oTouched.name;
-                        int l_iAux;
-                        if (Int32.TryParse(l_sNewElementTouched, out l_iAux)) {
+                        int l_iLevel;
+                        if (Int32.TryParse(l_sNewElementTouched, out l_iLevel)) {
                             //level
                             if (m_oMenuDirector.m_oSelectedElement.m_oSelectedElement == l_oIcon) {
                                 TextMesh l_oText = UnityUtils.getComponentInChildren<TextMesh>(l_oTouched, "beatLevelsToUnlock");
                                 if (l_oText == null || UnityUtils.isNullOrEmpty(l_oText.text)) {
-                                    this.playLevelX(l_iAux);
+                                    this.playLevelX(l_iLevel);
                                 }
                             }
                             else if( l_oIcon.m_bEnableSelection == true ) {

@@ -91,18 +91,18 @@ public class StateManager : MonoBehaviour {
 			}
 
 
-			bool asFoundResolutionEnabled = false;
+			bool hasFoundResolution = false;
 			for (int i = 0; i < Screen.resolutions.Length; ++i) {
-				int nativeWitdh = Screen.resolutions[i].width;
+				int nativeWidth = Screen.resolutions[i].width;
 				int nativeHeight = Screen.resolutions[i].height;
-				if (DataManager.Instance.savedData.m_iResolutionWidth == nativeWitdh &&
+				if (DataManager.Instance.savedData.m_iResolutionWidth == nativeWidth &&
 			    	DataManager.Instance.savedData.m_iResolutionHeight == nativeHeight) {
 					Screen.SetResolution(width, height, fullScreen);
-					asFoundResolutionEnabled = true;
+					hasFoundResolution = true;
 				}
 			}
 
-			if (!asFoundResolutionEnabled) {
+			if (!hasFoundResolution) {
 				Screen.SetResolution(Screen.resolutions[bestResolution].width, Screen.resolutions[bestResolution].height, false);
 				DataManager.Instance.savedData.m_bFullScreen = false;
 				DataManager.Instance.savedData.m_iResolutionWidth = Screen.resolutions[bestResolution].width;
