@@ -35,7 +35,7 @@ public class TriggerTests
 		oTrigger.playEvents(oRat);
 		oColor.SetValue(oPlayer, eColor.Green);
 		oTrigger.playEvents(oCollider);
-		oItems.m_aiItems.Add(new GameObject("key"));
+		oItems.m_aoItems.Add(new GameObject("key"));
 		oColor.SetValue(oPlayer, eColor.Blue);
 		oTrigger.playEvents(oCollider);
 		Assert.Equal(0, oCounter.m_iCalls);

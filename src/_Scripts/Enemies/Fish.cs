@@ -118,18 +118,18 @@ public class Fish : Enemy {
 		Vector3 reboundDirection		= -fishToPlayer;
 		float	rotationDegrees			= UnityUtils.angleFrom0to360Clockwise( m_oAquarium.forward.toVector2xz(), reboundDirection.toVector2xz() );
 		
-		int		puzzleIndex				= -1;
+		int		pushIndex				= -1;
 		
 		if( rotationDegrees < 22.5f || rotationDegrees > 337.5f)
 		{
-			puzzleIndex = 0;
+			pushIndex = 0;
 		}
 		else
 		{
-			puzzleIndex = ((int)((rotationDegrees + 22.5f) / 45.0f));
+			pushIndex = ((int)((rotationDegrees + 22.5f) / 45.0f));
 		}
 		
-		m_oAquariumAnimation.CrossFade("Push0"+puzzleIndex, 0.3f);
+		m_oAquariumAnimation.CrossFade("Push0"+pushIndex, 0.3f);
 		
 		AudioManager.play( "Fish_Hit", 1.0f, false, "sound", false );
 	}

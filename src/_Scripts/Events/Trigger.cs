@@ -59,8 +59,7 @@ public class Trigger : MonoBehaviour
 	}
 	public void playEvents(Collider collider)
 	{
-		bool played = false;
-		played = tryToPlay(collider);
+		bool played = tryToPlay(collider);
 
 		if (played)
 		{

@@ -14,8 +14,8 @@ public class TriggerCondition
         switch (m_iType)
         {
             case eCondition.HasItem:
-                ItemPicker iP = actor.GetComponent<ItemPicker>();
-                return iP.has(m_oGameObject.name);
+                ItemPicker itemPicker = actor.GetComponent<ItemPicker>();
+                return itemPicker.has(m_oGameObject.name);
             case eCondition.IsColoured:
                 Player player = actor.GetComponent<Player>();
                 return player.isColor(m_iColor);

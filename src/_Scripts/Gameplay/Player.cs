@@ -445,8 +445,8 @@ public class Player : MonoBehaviour
 
 			//3. Move the object while you stay there...
 			Vector3 vMoveDirection = m_vPushDirection*moveSpeed*pushSpeedMultiplier*Time.deltaTime;
-			Vector3 vOffsetToCenter = m_oMovedObject.transform.position;
-			if( sPhysics.verticalLinecast( vOffsetToCenter+vMoveDirection, 0.5f, LayerManager.movingZone ) ) {
+			Vector3 vMovedObjectPosition = m_oMovedObject.transform.position;
+			if( sPhysics.verticalLinecast( vMovedObjectPosition+vMoveDirection, 0.5f, LayerManager.movingZone ) ) {
                 m_oMovedObject.transform.position = m_oMovedObject.transform.position + vMoveDirection;
 				transform.position = transform.position + vMoveDirection;
 			}
@@ -464,9 +464,9 @@ public class Player : MonoBehaviour
     void FixedUpdate()
     {
         if( m_bAdditiveAnimation ) {
-            m_oAnimator.SetInteger( "stateAdditive", (int)0 );
+            m_oAnimator.SetInteger( "stateAdditive", 0 );
             if( m_oBoxAnimator != null ) {
-                m_oBoxAnimator.SetInteger( "stateAdditive", (int)0 );
+                m_oBoxAnimator.SetInteger( "stateAdditive", 0 );
             }
             m_bAdditiveAnimation = false;
         }
@@ -645,7 +645,7 @@ public class Player : MonoBehaviour
 	{
         string sName = collider.gameObject.name;
         if( sName=="buttonTrigger") {
-            m_oAnimator.SetInteger( "OnButton", (int)1 ); //Only one type
+            m_oAnimator.SetInteger( "OnButton", 1 ); //Only one type
             StatePlay.Instance.m_bButtonUsed = true;
         } else if( sName=="mutationTrigger") {
             playTouchAnim( collider.transform.position, false );
@@ -688,7 +688,7 @@ public class Player : MonoBehaviour
 	{
         string sName = collider.gameObject.name;
         if( sName=="buttonTrigger") {
-            m_oAnimator.SetInteger( "OnButton", (int)0 ); //Only one type
+            m_oAnimator.SetInteger( "OnButton", 0 ); //Only one type
         } else if( sName=="pushZone" && m_iState!=ePlayerState.ToHideInBox && m_iState!=ePlayerState.ToNormal ) {
             if( m_oBoxToHide==null) {
                 playAnim( ePlayerAnimations.Moving );

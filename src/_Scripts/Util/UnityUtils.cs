@@ -17,7 +17,7 @@ public static class UnityUtils {
         m_oFont = (Font)Resources.Load("RABBIT_ON_THE_MOON");
         m_oStyle = new GUIStyle();
         m_oStyle.font = m_oFont;
-        m_fScreenDiagonalPixels = Mathf.Sqrt(Mathf.Pow((float)Screen.width, 2f) + Mathf.Pow((float)Screen.height, 2f));
+        m_fScreenDiagonalPixels = Mathf.Sqrt(Mathf.Pow(Screen.width, 2f) + Mathf.Pow(Screen.height, 2f));
         if (Screen.dpi > 0f) {
             m_fScreenDiagonalCentimeters = m_fScreenDiagonalPixels / Screen.dpi;
             m_fScreenDiagonalCentimeters *= 2.54f;
@@ -535,12 +535,12 @@ public static class UnityUtils {
         return toB + fRange - _f / (fromB - fromA) * fRange;
     }
 
-    public static void setAllAnimatorsSpeed(string _sTag, float _fTime) {
+    public static void setAllAnimatorsSpeed(string _sTag, float _fSpeed) {
         GameObject[] aoObjects = GameObject.FindGameObjectsWithTag(_sTag);
         for (int i = 0; i < aoObjects.Length; i++) {
             Animator[] aoAnimators = aoObjects[i].GetComponentsInChildren<Animator>();
             for (int j = 0; j < aoAnimators.Length; j++) {
-                aoAnimators[j].speed = _fTime;
+                aoAnimators[j].speed = _fSpeed;
             }
         }
     }

@@ -6,15 +6,15 @@ public class ItemPicker : MonoBehaviour
 	public GameObject m_oCurrentItem = null;
 	public Transform m_oAttach;
 	[HideInInspector]
-	public List<GameObject> m_aiItems = new List<GameObject>();
+	public List<GameObject> m_aoItems = new List<GameObject>();
 
 	public float pickItemsDistance = 0.75f;
 
 	public bool has(string _sItem)
 	{
-		for (int i = 0; i < m_aiItems.Count; ++i)
+		for (int i = 0; i < m_aoItems.Count; ++i)
 		{
-			if (m_aiItems[i].name == _sItem)
+			if (m_aoItems[i].name == _sItem)
 			{
 				return true;
 			}
@@ -34,16 +34,16 @@ public class ItemPicker : MonoBehaviour
 		}
 		if (_sItem != "medal" && _sItem != "fly")
 		{
-			for (int i = 0; i < m_aiItems.Count; ++i)
+			for (int i = 0; i < m_aoItems.Count; ++i)
 			{
-				if (m_aiItems[i].name == _sItem)
+				if (m_aoItems[i].name == _sItem)
 				{
-					if (m_oCurrentItem == m_aiItems[i])
+					if (m_oCurrentItem == m_aoItems[i])
 					{
 						m_oCurrentItem = null;
 					}
-					Destroy(m_aiItems[i]);
-					m_aiItems.RemoveAt(i);
+					Destroy(m_aoItems[i]);
+					m_aoItems.RemoveAt(i);
 					break;
 				}
 			}
@@ -66,7 +66,7 @@ public class ItemPicker : MonoBehaviour
 		{
 			GameObject oNewItem = (GameObject)Instantiate(_oItem);
 			oNewItem.name = _oItem.name;
-			m_aiItems.Add(oNewItem);
+			m_aoItems.Add(oNewItem);
 
 			if (m_oCurrentItem != null)
 			{
@@ -90,7 +90,7 @@ public class ItemPicker : MonoBehaviour
 	{
 		if (m_oCurrentItem)
 		{
-			Item oItem = m_oCurrentItem.GetComponent<Item>() as Item;
+			Item oItem = m_oCurrentItem.GetComponent<Item>();
 			if (oItem)
 			{
 				oItem.update();
