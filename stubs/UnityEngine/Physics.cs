@@ -73,20 +73,20 @@ public class BoxCollider : Collider
 		else
 		{
 			// sphere tracing against the rounded box (exact distance outside a box)
-			Vector3 p = lo + ld * t, qClosest = clamp(p, h);
-			float fDist = (p - qClosest).magnitude - radius;
+			Vector3 p = lo + ld * t, vClosest = clamp(p, h);
+			float fDist = (p - vClosest).magnitude - radius;
 			if (t == 0f && fDist <= 1e-4f) return false;
 			for (int i = 0; i < 64 && fDist > 1e-4f; i++)
 			{
 				t += fDist;
 				if (t > maxDistance) return false;
 				p = lo + ld * t;
-				qClosest = clamp(p, h);
-				fDist = (p - qClosest).magnitude - radius;
+				vClosest = clamp(p, h);
+				fDist = (p - vClosest).magnitude - radius;
 			}
 			if (fDist > 1e-4f) return false;
-			vLocalPoint = qClosest;
-			vLocalNormal = (p - qClosest).normalized;
+			vLocalPoint = vClosest;
+			vLocalNormal = (p - vClosest).normalized;
 		}
 		hit.point = c + q * vLocalPoint;
 		hit.normal = q * vLocalNormal;

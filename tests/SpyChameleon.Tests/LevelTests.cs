@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// The level jobs played through the host's level layout (host/LevelScene.cs) as a player would: the menu's keys to a
+// Levels played through the host's level layout (host/LevelScene.cs) as a player would: the menu's keys to a
 // level, then walks of held arrows (4 units a second; Right +x, Up +z) and the colour keys.
-public class LevelJobTests
+public class LevelTests
 {
 	// frames go by until the output shows _sText (at most _fSeconds)
 	static string until(TestGame _oGame, string _sText, float _fSeconds = 4f)
@@ -21,7 +21,7 @@ public class LevelJobTests
 	static string toLevel(TestGame _oGame, int _iLevel, string _sKey = "Return")
 	{
 		string sOut = _oGame.run("wait 2.1", "press Return", "wait 2.5", "press Return", "wait 1.7", "press Return", "wait 0.8");
-		int i = (_iLevel - 1) % 15;
+		int i = (_iLevel - 1) % Scenes.m_iLevelsPerWorld;
 		for (int j = 0; j < i / 5; j++) sOut += _oGame.run("press Down", "wait 0.3");
 		for (int j = 0; j < i % 5; j++) sOut += _oGame.run("press Right", "wait 0.3");
 		return sOut + _oGame.run("press " + _sKey) + until(_oGame, "StateShowLevel");
@@ -55,7 +55,6 @@ public class LevelJobTests
 		return _oMarker.GetComponent<MeshRenderer>().material.color == GlobalData.Instance.m_oAchievedColor;
 	}
 
-	// job 8
 	[Fact]
 	public void speedRun_hidesCheckpointLadybugAndFly_showsBeatTime_andSavesOnlyTheTime()
 	{
@@ -74,7 +73,6 @@ public class LevelJobTests
 		}
 	}
 
-	// job 9
 	[Fact]
 	public void levelIntro_overviewThenReadyGo_acceptSkipsTheOverview_playStartsAfterTheCountdown()
 	{
@@ -101,7 +99,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 9: the overview's end sets the enemies at the countdown's time: one watching the other way faces as its sweep does
+	// the overview's end sets the enemies at the countdown's time: one watching the other way faces as its sweep does
 	[Fact]
 	public void levelIntro_theOverviewsEndSetsAnInvertedWatch_asItsSweep()
 	{
@@ -118,7 +116,6 @@ public class LevelJobTests
 		}
 	}
 
-	// job 10
 	[Fact]
 	public void play_walksChangesColoursCamouflagesShowsTheHud_andTheEndPadCompletesTheLevel()
 	{
@@ -152,7 +149,6 @@ public class LevelJobTests
 		}
 	}
 
-	// job 11
 	[Fact]
 	public void collect_flyAndLadybug_countInTheHud_andLightTheirMarkers()
 	{
@@ -173,7 +169,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 12: each watcher, from the start pad (the fly enemy is eaten instead)
+	// each watcher, from the start pad (the fly enemy is eaten instead)
 	[Theory]
 	[InlineData("hold Right 2.5|hold Up 1", eCinematic.SpottedRobot)]	// into the robot's cone
 	[InlineData("hold Right 4|hold Up 1.1", eCinematic.SpottedMouse)]	// into the mouse's cone
@@ -198,7 +194,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 12: the cones are drawn each frame, this level's without borders and one of no angle beside the camera, which still spots
+	// the cones are drawn each frame, this level's without borders and one of no angle beside the camera, which still spots
 	[Fact]
 	public void spotted_byTheCamera_besideAConeOfNoAngle()
 	{
@@ -212,7 +208,6 @@ public class LevelJobTests
 		}
 	}
 
-	// job 13
 	[Fact]
 	public void afterSpotted_quickRetry_tryAgainFromTheCheckpoint_restartByClick_exitToTheMenu()
 	{
@@ -247,7 +242,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 14: past the checkpoint: the crate pushed, the mutation, door and wall switches stepped on, hidden in the box,
+	// past the checkpoint: the crate pushed, the mutation, door and wall switches stepped on, hidden in the box,
 	// spotted moving in it by the fish; TRY AGAIN undoes all of it
 	[Fact]
 	public void checkpoint_activates_andTryAgainRollsBackPlayerBoxTriggersPathsRatAndCrate()
@@ -293,7 +288,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 15: level 1 done before with its flies in time, without its ladybug
+	// level 1 done before with its flies in time, without its ladybug
 	[Fact]
 	public void pause_showsTheMissions_freezesPlay_resumes_restarts_andExitsToTheMenu()
 	{
@@ -321,7 +316,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 16: level 1 three times: first (late, with its fly), restarted (faster, with the ladybug now shown), next level
+	// level 1 three times: first (late, with its fly), restarted (faster, with the ladybug now shown), next level
 	[Fact]
 	public void levelCompleted_savesResultsWithNewBadges_thenRestartNextLevelAndMenu()
 	{
@@ -354,7 +349,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 16: a world's last level, the ones before it done with their flies (level 75 to the credits: MenuJobTests.credits_...)
+	// a world's last level, the ones before it done with their flies (level 75 to the credits: MenuTests.credits_...)
 	[Fact]
 	public void worldsLastLevel_playsTheMissionCinematic_thenOpensTheNextLevelInTheMenu()
 	{
@@ -369,7 +364,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 17: level 10 (levels 1..9 done, two with their flies)
+	// level 10 (levels 1..9 done, two with their flies)
 	[Fact]
 	public void achievements_fishDisturberAtOnce_othersOnLeavingAndAtTheEnd_savedWithTheirPopUp()
 	{
@@ -406,7 +401,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 20: the box above section 4
+	// the box above section 4
 	[Fact]
 	public void box_hidesThePlayer_movesWithIt_andAColourKeyJumpsOut()
 	{
@@ -428,7 +423,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 21: the crate below section 4
+	// the crate below section 4
 	[Fact]
 	public void pushZone_pushesTheCrateWhileWalkingIntoIt_untilItsMovingZoneEnds()
 	{
@@ -448,7 +443,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 22: the switches at z -4 (door, wall, console needing the key and green, panel), the key between the last two
+	// the switches at z -4 (door, wall, console needing the key and green, panel), the key between the last two
 	[Fact]
 	public void switches_openTheDoor_startTheWall_turnTheConsoleWithKeyAndGreen_andThePanel_nextToTheTimelineFloor()
 	{
@@ -487,7 +482,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 22: a carried item keeps its name, though it ends in letters of "(Clone)": the console's switch finds it
+	// a carried item keeps its name, though it ends in letters of "(Clone)": the console's switch finds it
 	[Fact]
 	public void switches_theConsoleTakesAKeyNamedEndingInLettersOfClone()
 	{
@@ -498,7 +493,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 23: the switch below the mouse's loop
+	// the switch below the mouse's loop
 	[Fact]
 	public void mutationSwitch_turnsTheMouseIntoASlowerRatThatSpots_andTryAgainTurnsItBack()
 	{
@@ -523,7 +518,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 24: the aquarium above section 3, touched blue (camouflaged on its blue floor) from below, then from the left
+	// the aquarium above section 3, touched blue (camouflaged on its blue floor) from below, then from the left
 	[Fact]
 	public void fishDisturbed_turnsToThePlayerAndBack_andPushesTheAquariumAwayFromThem()
 	{
@@ -547,7 +542,7 @@ public class LevelJobTests
 		}
 	}
 
-	// job 27: the mouse's path, a closed Catmull-Rom spline through (14, 0, 5) and (18, 0, 5)
+	// the mouse's path, a closed Catmull-Rom spline through (14, 0, 5) and (18, 0, 5)
 	[Fact]
 	public void pathFollower_takesTheMouseBackAndForthAlongItsPath_atItsSpeed()
 	{

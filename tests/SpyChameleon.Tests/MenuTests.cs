@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// The menu jobs played through the host's scenes with typed keys, waits and clicks
-public class MenuJobTests
+// The menus played through the host's scenes with typed keys, waits and clicks
+public class MenuTests
 {
 	// the logo accepted once it listens, then the menu faded in
 	static string toMenu(TestGame _oGame)
