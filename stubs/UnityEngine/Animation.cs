@@ -49,7 +49,6 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName) { m_dStates[newName] = new AnimationState(clip, newName); }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
 
-		public bool Play() { return m_oClip != null && Play(m_oClip.name); }
 		// stops the other clips; a clip already playing goes on without rewinding
 		public bool Play(string animation)
 		{

@@ -15,7 +15,6 @@ public class Component : Object
 	public Collider collider { get { return m_oGameObject.collider; } }
 
 	public T GetComponent<T>() where T : Component { return m_oGameObject.GetComponent<T>(); }
-	public T[] GetComponents<T>() where T : Component { return m_oGameObject.GetComponents<T>(); }
 	public T GetComponentInChildren<T>(bool includeInactive = false) where T : Component { return m_oGameObject.GetComponentInChildren<T>(includeInactive); }
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return m_oGameObject.GetComponentsInChildren<T>(includeInactive); }
 }

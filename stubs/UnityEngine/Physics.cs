@@ -115,17 +115,12 @@ public struct RaycastHit
 	public Vector3 normal { get; set; }
 	public float distance { get; set; }
 	public Collider collider { get; internal set; }
-	public Transform transform { get { return collider == null ? null : collider.transform; } }
 }
 
 public struct LayerMask
 {
 	static readonly Dictionary<string, int> s_aiLayers = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
 	static int s_iNextLayer = 8;
-
-	public int value;
-	public static implicit operator int(LayerMask mask) { return mask.value; }
-	public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 
 	// built-in names keep their numbers; any other name gets the next free user layer, the same for the whole run
 	public static int NameToLayer(string layerName)
@@ -161,32 +156,9 @@ public static class Physics
 		return bFound;
 	}
 
-	public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-	{
-		RaycastHit h;
-		return cast(origin, 0f, direction, out h, maxDistance, layerMask);
-	}
-
-	public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-	{
-		return cast(origin, 0f, direction, out hitInfo, maxDistance, layerMask);
-	}
-
-	public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-	{
-		RaycastHit h;
-		return cast(ray.origin, 0f, ray.direction, out h, maxDistance, layerMask);
-	}
-
 	public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 	{
 		return cast(ray.origin, 0f, ray.direction, out hitInfo, maxDistance, layerMask);
-	}
-
-	public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
-	{
-		RaycastHit h;
-		return Linecast(start, end, out h, layerMask);
 	}
 
 	public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
@@ -198,11 +170,6 @@ public static class Physics
 	public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 	{
 		return cast(origin, radius, direction, out hitInfo, maxDistance, layerMask);
-	}
-
-	public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-	{
-		return cast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask);
 	}
 
 	static Dictionary<long, Collider[]> s_aoPairs = new Dictionary<long, Collider[]>();

@@ -100,7 +100,6 @@ public class Transform : Component, IEnumerable
 
 	public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
-	public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 	public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 	public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
