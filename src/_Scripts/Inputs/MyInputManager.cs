@@ -1,8 +1,4 @@
 using UnityEngine;
-#if DEBUG
-using System;
-using System.Collections.Generic;
-#endif
 
 public class MyInputManager : MonoBehaviour
 {
@@ -355,7 +351,4 @@ public class MyInputManager : MonoBehaviour
 		return false;
 	}
 
-#if DEBUG
-	private static Dictionary<String, Int32> dg;
-#endif
 }
