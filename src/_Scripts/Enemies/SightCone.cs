@@ -26,7 +26,7 @@ public class SightCone : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		DebugUtils.assert( !( m_iOcclusionLayer == -1), "SightCone doesn't have a collision layer assigned. Use SightCone.setCollisionLayer(int layer) to assign it");
+		DebugUtils.assert( !( m_iOcclusionLayer == -1), "SightCone doesn't have a collision layer assigned. Use SightCone.setOcclusionLayer(int layer) to assign it");
 	}
 	
 	public static void setOcclusionLayer( int _iLayer )
@@ -66,13 +66,12 @@ public class SightCone : MonoBehaviour {
 		Vector3 origDir	= Vector3.forward;
 		float angle		= sightAngle * 0.5f;
 		
-		Vector3 newP	= Vector3.zero;
 		Vector3 newDir	= new Vector3();
 		Quaternion q	= Quaternion.Euler(new Vector3(0,angle,0));
 		
 		newDir			= q * (origDir * sightDistance);
 		
-		Vector3 oldPoint= newP;
+		Vector3 oldPoint= Vector3.zero;
 		Vector3 newPoint= oldPoint + newDir;
 		
 		m_avVertices[0] = oldPoint;

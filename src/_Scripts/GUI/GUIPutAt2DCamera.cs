@@ -10,8 +10,7 @@ public class GUIPutAt2DCamera : MonoBehaviour
     void Awake()
     {
         putAt2DCamera();
-        MonoBehaviour tMonoBehaviour = GetComponent<GUIPutAt2DCamera>();
-        tMonoBehaviour.enabled = false;
+        GetComponent<GUIPutAt2DCamera>().enabled = false;
     }
 
     private void putAt2DCamera()

@@ -154,8 +154,7 @@ public class StateMainMenu : GameState {
         if (m_b6Locked) {
             TextMesh unlockText = UnityUtils.findChild(l_oLocked, "lockedText").GetComponent<TextMesh>();        
             int l_iLevelsTo6 = (2 - l_iCompletedLevels);
-            string message1 = "";
-            message1 = l_iLevelsTo6 == 1 ? " more level to UNLOCK" : " more levels to UNLOCK";
+            string message1 = l_iLevelsTo6 == 1 ? " more level to UNLOCK" : " more levels to UNLOCK";
             unlockText.text = l_iLevelsTo6.ToString() + message1;
         }
         l_oLocked = UnityUtils.findChild(l_oWorld, "locked11");
@@ -163,8 +162,7 @@ public class StateMainMenu : GameState {
         if (m_b11Locked) {
             TextMesh unlockText = UnityUtils.findChild(l_oLocked, "lockedText").GetComponent<TextMesh>();
             int l_iLevelsTo11 = (6 - l_iCompletedLevels);
-            string message2 = "";
-            message2 = l_iLevelsTo11 == 1 ? " more level to UNLOCK" : " more levels to UNLOCK";
+            string message2 = l_iLevelsTo11 == 1 ? " more level to UNLOCK" : " more levels to UNLOCK";
             unlockText.text = l_iLevelsTo11.ToString() + message2;
         }
     }
